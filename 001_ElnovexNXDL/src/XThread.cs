@@ -1,0 +1,318 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Threading;
+
+namespace Elnovex.NXDL
+{
+	public partial class XThread : IDisposable
+	{
+		protected Thread m_CheckThread;
+
+		protected Thread m_ProcessThread;
+
+		protected int m_nPercent;
+
+		protected unsafe Elnovex.XDL.XThread* m_pPercentThread;
+
+		private bool m_Terminated;
+
+		private XThreadMessagePercent m_onMsgPercent;
+
+		private XThreadMessageSuccess m_onMsgSuccess;
+
+		private XThreadMessageFail m_onMsgFail;
+
+		private XThreadProcess m_onProcess;
+
+		public bool Terminated
+		{
+			[return: MarshalAs(UnmanagedType.U1)]
+			get
+			{
+				return this.m_Terminated;
+			}
+			[param: MarshalAs(UnmanagedType.U1)]
+			set
+			{
+				this.m_Terminated = value;
+			}
+		}
+
+		private void ReleaseManaged()
+		{
+			this.ReleaseUnmanaged();
+		}
+
+		/// <summary>
+		/// Aborts any running check or process thread and always starts two new ones; the result
+		/// only reports the native resume: 1 on success, 0 otherwise.
+		/// </summary>
+		public unsafe uint Resume()
+		{
+			this.m_Terminated = false;
+			bool resumed = Module1.bhr(this.m_pPercentThread);
+			if (this.m_CheckThread != null && this.m_CheckThread.IsAlive)
+			{
+				this.m_CheckThread.Abort();
+			}
+			this.m_CheckThread = null;
+			if (this.m_ProcessThread != null && this.m_ProcessThread.IsAlive)
+			{
+				this.m_ProcessThread.Abort();
+			}
+			this.m_ProcessThread = null;
+			// Both fields were just set to null, so these conditions always hold.
+			if (this.m_CheckThread == null)
+			{
+				Thread thread = new Thread(new ThreadStart(this.CheckProcess));
+				this.m_CheckThread = thread;
+				thread.Start();
+			}
+			if (this.m_ProcessThread == null)
+			{
+				Thread thread2 = new Thread(new ThreadStart(this.Process));
+				this.m_ProcessThread = thread2;
+				thread2.Start();
+			}
+			if (!resumed)
+			{
+				return 0u;
+			}
+			return 1u;
+		}
+
+		/// <summary>
+		/// When the native call fails this returns false and leaves the managed threads and
+		/// Terminated unchanged.
+		/// </summary>
+		[return: MarshalAs(UnmanagedType.U1)]
+		public unsafe bool Terminate()
+		{
+			if (!Module1.bhq(this.m_pPercentThread))
+			{
+				return false;
+			}
+			this.m_Terminated = true;
+			if (this.m_CheckThread != null && this.m_CheckThread.IsAlive)
+			{
+				this.m_CheckThread.Abort();
+			}
+			this.m_CheckThread = null;
+			if (this.m_ProcessThread != null && this.m_ProcessThread.IsAlive)
+			{
+				this.m_ProcessThread.Abort();
+			}
+			this.m_ProcessThread = null;
+			return true;
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		public unsafe bool IsValid()
+		{
+			Elnovex.XDL.XThread* ptr = this.m_pPercentThread;
+			// Reads the int at byte offset 4 of the native object: nonzero means valid, and a null
+			// pointer gives false.
+			return ptr != null && ((*(int*)((byte*)ptr + 4) != 0) ? 1 : 0) == 1;
+		}
+
+		/// <summary>
+		/// m_ProcessThread is null before Resume and after Terminate; calling this then throws
+		/// NullReferenceException.
+		/// </summary>
+		public uint GetThreadID()
+		{
+			return (uint)this.m_ProcessThread.ManagedThreadId;
+		}
+
+		public unsafe Elnovex.XDL.XThread* GetPercentThread()
+		{
+			return this.m_pPercentThread;
+		}
+
+		/// <summary>
+		/// With no OnProcess handler the run counts as failed; success or fail handlers fire before
+		/// Terminate is called.
+		/// </summary>
+		public virtual void Process()
+		{
+			if (this.raise_OnProcess(this))
+			{
+				if (this.m_onMsgSuccess != null)
+				{
+					this.m_onMsgSuccess(this);
+				}
+			}
+			else if (this.m_onMsgFail != null)
+			{
+				this.m_onMsgFail(this);
+			}
+			this.Terminate();
+		}
+
+		public void SendMessageSuccess()
+		{
+			XThreadMessageSuccess xThreadMessageSuccess = this.m_onMsgSuccess;
+			if (xThreadMessageSuccess != null)
+			{
+				xThreadMessageSuccess(this);
+			}
+		}
+
+		public void SendMessageFail()
+		{
+			XThreadMessageFail xThreadMessageFail = this.m_onMsgFail;
+			if (xThreadMessageFail != null)
+			{
+				xThreadMessageFail(this);
+			}
+		}
+
+		/// <summary>
+		/// Min and max go straight to byte offsets 20 and 24 of the native object, unchecked and in
+		/// the given order.
+		/// </summary>
+		public unsafe void SetPercentRange(int nMin, int nMax)
+		{
+			Elnovex.XDL.XThread* ptr = this.m_pPercentThread;
+			*(int*)((byte*)ptr + 20) = nMin;
+			*(int*)((byte*)ptr + 24) = nMax;
+		}
+
+		/// <summary>
+		/// Synchronized accessors lock the instance, so concurrent subscribes cannot lose a
+		/// handler.
+		/// </summary>
+		public event XThreadMessagePercent OnPercent
+		{
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add
+			{
+				this.m_onMsgPercent = (XThreadMessagePercent)Delegate.Combine(this.m_onMsgPercent, value);
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove
+			{
+				this.m_onMsgPercent = (XThreadMessagePercent)Delegate.Remove(this.m_onMsgPercent, value);
+			}
+		}
+
+		/// <summary>
+		/// The delegate is copied to a local first, so a remove on another thread cannot null it
+		/// between the check and the call.
+		/// </summary>
+		[SpecialName]
+		protected void raise_OnPercent(XThread value0, int value1)
+		{
+			XThreadMessagePercent onMsgPercent = this.m_onMsgPercent;
+			if (onMsgPercent != null)
+			{
+				onMsgPercent(value0, value1);
+			}
+		}
+
+		public event XThreadMessageSuccess OnSuccess
+		{
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add
+			{
+				this.m_onMsgSuccess = (XThreadMessageSuccess)Delegate.Combine(this.m_onMsgSuccess, value);
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove
+			{
+				this.m_onMsgSuccess = (XThreadMessageSuccess)Delegate.Remove(this.m_onMsgSuccess, value);
+			}
+		}
+
+		[SpecialName]
+		protected void raise_OnSuccess(XThread value0)
+		{
+			XThreadMessageSuccess onMsgSuccess = this.m_onMsgSuccess;
+			if (onMsgSuccess != null)
+			{
+				onMsgSuccess(value0);
+			}
+		}
+
+		public event XThreadMessageFail OnFail
+		{
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add
+			{
+				this.m_onMsgFail = (XThreadMessageFail)Delegate.Combine(this.m_onMsgFail, value);
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove
+			{
+				this.m_onMsgFail = (XThreadMessageFail)Delegate.Remove(this.m_onMsgFail, value);
+			}
+		}
+
+		[SpecialName]
+		protected void raise_OnFail(XThread value0)
+		{
+			XThreadMessageFail onMsgFail = this.m_onMsgFail;
+			if (onMsgFail != null)
+			{
+				onMsgFail(value0);
+			}
+		}
+
+		public event XThreadProcess OnProcess
+		{
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add
+			{
+				this.m_onProcess = (XThreadProcess)Delegate.Combine(this.m_onProcess, value);
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove
+			{
+				this.m_onProcess = (XThreadProcess)Delegate.Remove(this.m_onProcess, value);
+			}
+		}
+
+		/// <summary>
+		/// With several handlers only the last one's return value counts; no handler gives false.
+		/// </summary>
+		[SpecialName]
+		[return: MarshalAs(UnmanagedType.U1)]
+		protected bool raise_OnProcess(XThread value0)
+		{
+			XThreadProcess onProcess = this.m_onProcess;
+			return onProcess != null && onProcess(value0);
+		}
+
+		/// <summary>
+		/// The getter reads byte offset 28 directly, while the setter goes through the native call.
+		/// </summary>
+		public unsafe eThreadPriority Priority
+		{
+			get
+			{
+				return (eThreadPriority)(*(int*)((byte*)this.m_pPercentThread + 28));
+			}
+			set
+			{
+				Module1.bhp(this.m_pPercentThread, (int)value);
+			}
+		}
+
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+		{
+			if (!disposing)
+			{
+				this.ReleaseUnmanaged();
+				return;
+			}
+			this.ReleaseManaged();
+		}
+
+		public void Dispose()
+		{
+			this.Dispose(true);
+			GC.SuppressFinalize(this);
+		}
+	}
+}

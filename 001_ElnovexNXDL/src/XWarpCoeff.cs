@@ -1,0 +1,67 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace Elnovex.NXDL
+{
+	public partial class XWarpCoeff : IDisposable
+	{
+		public unsafe Elnovex.XDL.XWarpCoeff* m_pWC;
+
+		/// <summary>
+		/// Allocates 192 bytes and constructs the native object in place; the flag makes the
+		/// finally block free the memory only if construction throws. A null allocation leaves
+		/// m_pWC null.
+		/// </summary>
+		public unsafe XWarpCoeff()
+		{
+			Elnovex.XDL.XWarpCoeff* ptr2 = (Elnovex.XDL.XWarpCoeff*)Module1.@new(192u);
+			bool flag = false;
+			Elnovex.XDL.XWarpCoeff* ptr;
+			try
+			{
+				if (ptr2 != null)
+				{
+					ptr = Module1.bhw(ptr2);
+					flag = true;
+				}
+				else
+				{
+					ptr = null;
+					flag = true;
+				}
+			}
+			finally
+			{
+				if (!flag)
+				{
+					Module1.delete((void*)ptr2);
+				}
+			}
+			this.m_pWC = ptr;
+		}
+
+		/// <summary>
+		/// m_pWC is passed without a null check, so call this only once the native object exists.
+		/// </summary>
+		public unsafe void CreateRotation(double angle, double centerX, double centerY)
+		{
+			Module1.bhu(this.m_pWC, angle, centerX, centerY);
+		}
+
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+		{
+			if (!disposing)
+			{
+				this.ReleaseUnmanaged();
+				return;
+			}
+			this.ReleaseManaged();
+		}
+
+		public void Dispose()
+		{
+			this.Dispose(true);
+			GC.SuppressFinalize(this);
+		}
+	}
+}

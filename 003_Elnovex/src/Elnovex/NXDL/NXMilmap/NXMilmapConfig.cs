@@ -1,0 +1,134 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using System.Runtime.ExceptionServices;
+using System.Security.Permissions;
+
+
+namespace Elnovex.NXDL.NXMilmap
+{ 
+    /// <summary>
+    /// Holds the ordered list of scales; the list order becomes the order of Scale elements in the
+    /// generated XML.
+    /// </summary>
+    public class NXMilmapConfig : IDisposable
+    {
+        ArrayList arrScales;
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool Add(RPFScale scale)
+        {
+            if (scale == null)
+                return false;
+
+            // The same scale object can be added more than once and then appears twice in the XML.
+            arrScales.Add(scale);
+            return true;
+        }
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool InsertOf(int nIdx, RPFScale scale)
+        {
+            // nIdx equal to Count is allowed and appends at the end, matching ArrayList.Insert.
+            if (scale == null || nIdx < 0 || nIdx > arrScales.Count)
+                return false;
+
+            arrScales.Insert(nIdx, scale);
+            return true;
+        }
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool Remove(int nIdx)
+        {
+            if (nIdx < 0 || nIdx >= arrScales.Count)
+                return false;
+
+            arrScales.RemoveAt(nIdx);
+            return true;
+        }
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool Remove(RPFScale scale)
+        {
+            // Returns true even when the scale was not in the list, because ArrayList.Remove
+            // ignores a missing item.
+            if (scale == null)
+                return false;
+
+            // Only the first matching occurrence is removed; a scale added twice keeps its second
+            // entry.
+            arrScales.Remove(scale);
+            return true;
+        }
+        public RPFScale Get(int nIdx)
+        {
+            if (nIdx < 0 || nIdx >= arrScales.Count)
+                return null;
+            // The cast cannot fail for entries added through Add or InsertOf, since both accept
+            // only RPFScale.
+            return (RPFScale)arrScales[nIdx];
+        }
+        public int GetIdx(RPFScale scale)
+        {
+            // Returns -1 when the scale is absent or null.
+            return arrScales.IndexOf(scale);
+        }
+        public int Count
+        {
+            get
+            {
+                return arrScales.Count;
+            }
+        }
+
+        public NXMilmapConfig()
+        {
+            arrScales = new ArrayList();
+        }
+        private void ReleaseOnDispose()
+        {
+            IDisposable disposable = arrScales as IDisposable;
+            if (disposable != null)
+                disposable.Dispose();
+        }
+        private void ReleaseOnFinalize()
+        {
+            IDisposable disposable = arrScales as IDisposable;
+            if (disposable != null)
+                disposable.Dispose();
+        }
+
+        private String GetXMLString()
+        {
+            // With no scales the result is an empty string, not an empty XMilmap document.
+            if (arrScales.Count == 0)
+                return "";
+
+            String strRet = "<?xml version=\"1.0\"?>"
+                + "<XMilmap Version=\"1.2\">" + "<Scales>";
+
+            for (int i = 0; i < arrScales.Count; ++i)
+                strRet += ((RPFScale)arrScales[i]).GetXMLString();
+            
+            return strRet + "</Scales></XMilmap>";
+        }
+
+        [HandleProcessCorruptedStateExceptions]
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+            if (disposing == true)
+            {
+                IDisposable disposable = arrScales as IDisposable;
+                if (disposable != null)
+                    disposable.Dispose();
+            }
+            else
+            {
+                ReleaseOnFinalize();
+            }
+        }
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+}

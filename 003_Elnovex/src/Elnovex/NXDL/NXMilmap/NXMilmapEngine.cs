@@ -1,0 +1,149 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using System.Runtime.ExceptionServices;
+using System.Security.Permissions;
+using System.Windows.Forms;
+
+using MILMAP = Elnovex.XDL.MILMAP;
+
+namespace Elnovex.NXDL.NXMilmap
+{
+    public partial class NXMilmapEngine : IDisposable
+    {
+        public ArrayList m_MapViews;
+        private unsafe MILMAP.XMilmapEngine* m_pMapEngine;
+        private unsafe MILMAP.XMilmapScaleSource* m_pSource;
+        private NXMilmapMessageFilter m_MessageFilter;
+
+        private bool DesignMode;
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool AddView(ref NXMilmapView view)
+        {
+            if (DesignMode == true)
+                return true;
+
+            if (m_pMapEngine == null)
+                return false;
+
+            // A view may be attached only once; a second call returns false and creates no second
+            // native view.
+            if (m_MapViews.Contains(view) == true)
+                return false;
+
+            // The view is already in m_MapViews before the native call, so a failed AddView leaves
+            // it listed with a null m_pMilmapView.
+            m_MapViews.Add(view);
+            NXMilmapView m = (NXMilmapView)m_MapViews[m_MapViews.Count - 1];
+
+            MILMAP.XMilmapView* pMapView;
+            MILMAP.XMilmapLayerGrid* pGridLayer;
+
+            HWND__* hWnd = (HWND__*)m.GetHandle().ToPointer();
+
+            pMapView = NativeMethods.XMilmapEngine_AddView(m_pMapEngine, hWnd);
+            m.m_pMilmapView = pMapView;
+
+            if (pMapView == null)
+                return false;
+
+            MILMAP.XMilmapScaleSource* pScaleSource = m_pSource;
+            if (pScaleSource != null)
+            {
+                // A view added before any scale source exists gets no source here.
+                NativeMethods.XMilmapView_SetScaleSource(pMapView, pScaleSource);
+            }
+
+            // The grid layer is allocated as 200 raw bytes through the native allocator, and the
+            // native constructor then runs in that memory.
+            MILMAP.XMilmapLayerGrid* pGridMemory = (MILMAP.XMilmapLayerGrid*)NativeMethods.@new(200u);
+            bool bConstructed = false;
+            try
+            {
+                if (pGridMemory != null)
+                    pGridLayer = NativeMethods.XMilmapLayerGrid_XMilmapLayerGrid(pGridMemory);
+                else
+                    pGridLayer = null;
+                bConstructed = true;
+            }
+            finally
+            {
+                // If the constructor call throws, the raw block is freed so it does not leak;
+                // after success the view holds the layer.
+                if (bConstructed == false)
+                {
+                    NativeMethods.delete(pGridMemory);
+                }
+            }
+
+            m.m_pGridLayer = pGridLayer;
+
+            NativeMethods.XMilmapView_AddRenderLayer(m.m_pMilmapView, (XDL.GR.XRenderLayer*)pGridLayer);
+            return true;
+        }
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool DestoryView(ref NXMilmapView view)
+        {
+            if (DesignMode == true)
+                return true;
+
+            if (m_pMapEngine == null)
+                return false;
+
+            if (m_MapViews.Contains(view) == false)
+                return false;
+
+            if (NativeMethods.XMilmapEngine_DestoryView(m_pMapEngine, view.m_pMilmapView) == false)
+                return false;
+
+            // The view is removed from the list only after the native engine confirms destruction,
+            // so a failed native call keeps both sides in step.
+            m_MapViews.Remove(view);
+            return true;
+        }
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool IsScaleUsable(int nScaleIndex)
+        {
+            MILMAP.XMilmapScaleSource* pSS = m_pSource;
+            if (pSS == null)
+                return false;
+
+            // Without a scale source every index counts as unusable rather than being passed on to
+            // native code.
+            return NativeMethods.XMilmapScaleSource_IsScaleUsable(pSS, nScaleIndex);
+        }
+        public unsafe int GetNumofScale()
+        {
+            MILMAP.XMilmapScaleSource* pSS = m_pSource;
+            if (pSS == null)
+                return 0;
+
+            return NativeMethods.XMilmapScaleSource_GetNumOfScales(pSS);
+        }
+
+        private void ReleaseOnDispose()
+        {
+            ReleaseOnFinalize();
+        }
+
+        [HandleProcessCorruptedStateExceptions]
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+            if (disposing == true)
+            {
+                ReleaseOnDispose();
+            }
+            else
+            {
+                ReleaseOnFinalize();
+            }
+        }
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+}

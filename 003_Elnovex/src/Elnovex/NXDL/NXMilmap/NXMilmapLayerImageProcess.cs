@@ -1,0 +1,173 @@
+namespace Elnovex.NXDL.NXMilmap;
+
+using global::Elnovex.NXDL;
+using global::Elnovex.NXDL.NGR;
+using global::Elnovex.NXDL.NRS;
+using global::Elnovex.XDL.MILMAP;
+using global::System;
+using global::System.ComponentModel;
+using global::System.Runtime.ExceptionServices;
+using global::System.Runtime.InteropServices;
+using global::System.Security.Permissions;
+
+/// <summary>
+/// Wraps a native image-process layer; every public member checks m_pLayer2 first and falls back to
+/// a default when it is null.
+/// </summary>
+public class NXMilmapLayerImageProcess : NXRenderLayer
+{
+    private XDMCompManager m_XDMCompManager;
+    public unsafe XImageProcessLayer* m_pLayer2;
+
+    public unsafe NXMilmapLayerImageProcess()
+    {
+        // The flag stays false if an assignment throws, so the finally block disposes the base and
+        // no half-built object is left holding resources.
+        bool flag = false;
+        try
+        {
+            this.m_pLayer = new IntPtr(0);
+            this.m_pLayer2 = null;
+            this.m_XDMCompManager = null;
+            flag = true;
+        }
+        finally
+        {
+            if (!flag)
+            {
+                base.Dispose(true);
+            }
+        }
+    }
+
+    private void DestroyLayer()
+    {
+        this.ReleaseLayer();
+    }
+
+    private void ReleaseLayer()
+    {
+        this.m_XDMCompManager = null;
+    }
+
+    /// <summary>
+    /// Returns -1 when no native layer is attached; otherwise reads the 64-bit id stored at byte
+    /// offset 168 of the native layer.
+    /// </summary>
+    public override unsafe long GetLayerID()
+    {
+        XImageProcessLayer* layerPtr = this.m_pLayer2;
+        if (layerPtr == null)
+        {
+            long num;
+            num = -1L;
+            return num;
+        }
+        long num2;
+        num2 = *(long*)((byte*) layerPtr + 168);
+        return num2;
+    }
+
+    /// <summary>
+    /// Returns false and adds nothing when the native layer is null, even when a composite manager
+    /// is set.
+    /// </summary>
+    [return: MarshalAs(UnmanagedType.U1)]
+    public unsafe bool AddXDMComposite(ref XDMComposite pComposite)
+    {
+        bool flag;
+        if (this.m_pLayer2 == null)
+        {
+            flag = false;
+            return flag;
+        }
+        // The composite manager is not checked for null here, so a non-null layer with no manager
+        // makes this call throw.
+        this.m_XDMCompManager.AddXDMComposite(ref pComposite);
+        flag = true;
+        return flag;
+    }
+
+    /// <summary>
+    /// The manager is only handed out while a native layer exists; callers get null otherwise.
+    /// </summary>
+    public unsafe XDMCompManager GetXDMCompManager()
+    {
+        return ((this.m_pLayer2 != null) ? this.m_XDMCompManager : null);
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    public unsafe bool EnableShaderAlgorithm([MarshalAs(UnmanagedType.U1)] bool bEnable)
+    {
+        XImageProcessLayer* layerPtr = this.m_pLayer2;
+        if (layerPtr == null)
+        {
+            return false;
+        }
+        // The return value comes straight from the native call; false can mean either no layer or
+        // that the native call refused.
+        bool flag = Module1.auk(layerPtr, bEnable);
+        return flag;
+    }
+
+    public override unsafe bool LayerVisible
+    {
+        [return: MarshalAs(UnmanagedType.U1)]
+        get
+        {
+            XImageProcessLayer* layerPtr = this.m_pLayer2;
+            if (layerPtr == null)
+            {
+                bool flag2;
+                flag2 = false;
+                return flag2;
+            }
+            bool flag;
+            // Visibility is the byte at offset 9 of the native layer; any nonzero value counts as
+            // visible, and with no layer the getter reports hidden.
+            flag = *((byte*) layerPtr + 9) != 0;
+            return flag;
+        }
+        [param: MarshalAs(UnmanagedType.U1)]
+        set
+        {
+            // With no native layer the setter does nothing, so a later read still returns false.
+            XImageProcessLayer* layerPtr = this.m_pLayer2;
+            if (layerPtr != null)
+            {
+                *(bool*)((byte*) layerPtr + 9) = value;
+            }
+        }
+    }
+
+    [HandleProcessCorruptedStateExceptions]
+    protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+    {
+        if (disposing)
+        {
+            try
+            {
+                // The base class is disposed in the finally block, so it is released even when
+                // DestroyLayer throws.
+                this.DestroyLayer();
+            }
+            finally
+            {
+                base.Dispose(true);
+            }
+        }
+        else
+        {
+            try
+            {
+                // The finalizer path releases only the managed reference and then passes false to
+                // the base.
+                this.ReleaseLayer();
+            }
+            finally
+            {
+                base.Dispose(false);
+            }
+        }
+    }
+}

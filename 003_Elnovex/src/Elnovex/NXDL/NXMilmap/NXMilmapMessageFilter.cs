@@ -1,0 +1,61 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Runtime.ExceptionServices;
+using System.Security.Permissions;
+using System.Windows.Forms;
+
+namespace Elnovex.NXDL.NXMilmap
+{
+    /// <summary>
+    /// Registers itself as an application-wide filter on construction, so mouse-wheel and key
+    /// messages from any window reach the shared map engine.
+    /// </summary>
+    public class NXMilmapMessageFilter : IMessageFilter, IDisposable
+    {
+        public NXMilmapMessageFilter()
+        {
+            Application.AddMessageFilter(this);
+        }
+        private void ReleaseOnDispose()
+        {
+            Application.RemoveMessageFilter(this);
+        }
+        private void ReleaseOnFinalize()
+        {
+            Application.RemoveMessageFilter(this);
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public virtual bool PreFilterMessage(ref Message m)
+        {
+            // 522, 256 and 257 are WM_MOUSEWHEEL, WM_KEYDOWN and WM_KEYUP; every other message
+            // passes through untouched.
+            if (m.Msg != 522 && m.Msg != 256 && m.Msg != 257)
+                return false;
+
+            if (NXMilmapView.m_MapEngine != null)
+                return NXMilmapView.m_MapEngine.PreTranslateMessage(ref m);
+
+            // When no engine exists these three messages are still swallowed, because returning
+            // true stops their dispatch.
+            return true;
+        }
+        [HandleProcessCorruptedStateExceptions]
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+            if (disposing == true)
+            {
+                ReleaseOnDispose();
+            }
+            else
+            {
+                ReleaseOnFinalize();
+            }
+        }
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+using System.Windows.Forms;
+using Elnovex.NXDL.NGR;
+using Elnovex.NXDL.NXMilmap;
+
+namespace Config
+{
+    static class Program
+    {
+        /// <summary>
+        /// 해당 응용 프로그램의 주 진입점입니다.
+        /// </summary>
+        [STAThread]
+        static void Main()
+        {
+            // Visual styles must be enabled before any form is created, or the controls fall back
+            // to the classic look.
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            Application.Run(new MainForm());
+        }
+    }
+}

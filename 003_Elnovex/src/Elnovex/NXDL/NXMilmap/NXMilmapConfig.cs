@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Runtime.ExceptionServices;
 using System.Security.Permissions;
+using System.Xml;
 
 
 namespace Elnovex.NXDL.NXMilmap
@@ -77,6 +78,47 @@ namespace Elnovex.NXDL.NXMilmap
             {
                 return arrScales.Count;
             }
+        }
+
+        /// <summary>
+        /// Reads the XMilmap XML that GetXMLString writes back into the scale list; a missing or
+        /// malformed file gives false and keeps the list as it was.
+        /// </summary>
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool Load(String strFilePath)
+        {
+            ArrayList arrLoaded = new ArrayList();
+            try
+            {
+                XmlDocument doc = new XmlDocument();
+                doc.Load(strFilePath);
+                if (doc.DocumentElement.Name != "XMilmap")
+                    return false;
+
+                foreach (XmlElement node in doc.DocumentElement.SelectNodes("Scales/Scale"))
+                {
+                    RPFScale scale;
+                    if (node.GetAttribute("Type") == "PBI")
+                        scale = new PBIScale { nLevel = int.Parse(node.GetAttribute("Level")) };
+                    else if (node.GetAttribute("Type") == "RPF")
+                        scale = new RPFScale();
+                    else
+                        return false;
+
+                    scale.strName = node.GetAttribute("Name");
+                    foreach (XmlElement src in node.SelectNodes("DataSource"))
+                        scale.arrDataSrc.Add(src.InnerText);
+                    arrLoaded.Add(scale);
+                }
+            }
+            catch (Exception e) when (e is XmlException || e is System.IO.IOException
+                || e is UnauthorizedAccessException || e is FormatException || e is OverflowException)
+            {
+                return false;
+            }
+
+            arrScales = arrLoaded;
+            return true;
         }
 
         public NXMilmapConfig()

@@ -23,11 +23,11 @@ namespace Elnovex.NXDL
 			this.m_ecr = new XVertex3d(0.0, 0.0, 0.0);
 			this.m_eec = new XVertex3d(0.0, 0.0, 0.0);
 			XAngle xAngle = this.m_lon;
-			xAngle.rad = 0.0;
+			xAngle.rad = point.m_lon.rad;
 			XAngle xAngle2 = this.m_lat;
-			xAngle2.rad = 0.0;
-			this.m_hgt = 0.0;
-			this.llh(xAngle, xAngle2, 0.0);
+			xAngle2.rad = point.m_lat.rad;
+			this.m_hgt = point.m_hgt;
+			this.llh(xAngle, xAngle2, this.m_hgt);
 		}
 
 		/// <summary>
@@ -54,6 +54,57 @@ namespace Elnovex.NXDL
 
 		private void ReleaseManaged()
 		{
+		}
+
+		/// <summary>
+		/// Copies the radian values and the height into the point, then recomputes ecr on the
+		/// WGS-84 ellipsoid and eec on a sphere of radius EarthR1, both in metres.
+		/// </summary>
+		public void llh(XAngle lon, XAngle lat, double hgt)
+		{
+			this.m_lon.rad = lon.rad;
+			this.m_lat.rad = lat.rad;
+			this.m_hgt = hgt;
+			double cosLat = Math.Cos(lat.rad), sinLat = Math.Sin(lat.rad);
+			double cosLon = Math.Cos(lon.rad), sinLon = Math.Sin(lon.rad);
+			double n = XConstants.EarthR1 / Math.Sqrt(1.0 - XConstants.EarthEccen2 * sinLat * sinLat);
+			this.m_ecr = new XVertex3d((n + hgt) * cosLat * cosLon, (n + hgt) * cosLat * sinLon, (n * (1.0 - XConstants.EarthEccen2) + hgt) * sinLat);
+			double r = XConstants.EarthR1 + hgt;
+			this.m_eec = new XVertex3d(r * cosLat * cosLon, r * cosLat * sinLon, r * sinLat);
+		}
+
+		/// <summary>
+		/// Sets the point from its ECEF position on the WGS-84 ellipsoid; the angles, the height
+		/// and eec follow.
+		/// </summary>
+		public void SetEcr(XVertex3d pos)
+		{
+			double x = pos.x, y = pos.y, z = pos.z;
+			double p = Math.Sqrt(x * x + y * y);
+			double lat = Math.Atan2(z, p * (1.0 - XConstants.EarthEccen2));
+			for (int i = 0; i < 10; i++)
+			{
+				double sin = Math.Sin(lat);
+				double n = XConstants.EarthR1 / Math.Sqrt(1.0 - XConstants.EarthEccen2 * sin * sin);
+				lat = Math.Atan2(z + XConstants.EarthEccen2 * n * sin, p);
+			}
+			double sinLat = Math.Sin(lat);
+			double hgt = p * Math.Cos(lat) + z * sinLat - XConstants.EarthR1 * Math.Sqrt(1.0 - XConstants.EarthEccen2 * sinLat * sinLat);
+			this.llh(new XAngle(Math.Atan2(y, x)), new XAngle(lat), hgt);
+			this.m_ecr = new XVertex3d(x, y, z);
+		}
+
+		/// <summary>
+		/// Sets the point from its position on the sphere of radius EarthR1; the angles, the
+		/// height and ecr follow.
+		/// </summary>
+		public void SetEec(XVertex3d pos)
+		{
+			double x = pos.x, y = pos.y, z = pos.z;
+			double r = Math.Sqrt(x * x + y * y + z * z);
+			double lat = r == 0.0 ? 0.0 : Math.Asin(z / r);
+			this.llh(new XAngle(Math.Atan2(y, x)), new XAngle(lat), r - XConstants.EarthR1);
+			this.m_eec = new XVertex3d(x, y, z);
 		}
 
 		/// <summary>

@@ -165,6 +165,22 @@ namespace Elnovex.NXDL
 			}
 		}
 
+		private unsafe void ReleaseUnmanaged()
+		{
+			Elnovex.XDL.XGrid* ptr = this.m_pGrid;
+			this.m_pGrid = null;
+			if (ptr != null)
+			{
+				Module1.XGrid_Destruct(ptr);
+				Module1.delete((void*)ptr);
+			}
+		}
+
+		private void ReleaseManaged()
+		{
+			this.ReleaseUnmanaged();
+		}
+
 		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
 			if (!disposing)

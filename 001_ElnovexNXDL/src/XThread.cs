@@ -5,6 +5,15 @@ using System.Threading;
 
 namespace Elnovex.NXDL
 {
+	public delegate void XThreadMessagePercent(XThread sender, int nPercent);
+
+	public delegate void XThreadMessageSuccess(XThread sender);
+
+	public delegate void XThreadMessageFail(XThread sender);
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	public delegate bool XThreadProcess(XThread sender);
+
 	public partial class XThread : IDisposable
 	{
 		protected Thread m_CheckThread;
@@ -24,6 +33,45 @@ namespace Elnovex.NXDL
 		private XThreadMessageFail m_onMsgFail;
 
 		private XThreadProcess m_onProcess;
+
+		/// <summary>
+		/// Creates the native percent thread; the managed threads start with Resume.
+		/// </summary>
+		public unsafe XThread()
+		{
+			Elnovex.XDL.XThread* ptr = (Elnovex.XDL.XThread*)Module1.@new(32u);
+			this.m_pPercentThread = ptr != null ? Module1.XThread_XThread(ptr) : null;
+		}
+
+		/// <summary>
+		/// The check thread: while the process runs it raises OnPercent each time m_nPercent
+		/// changes. Terminate ends it.
+		/// </summary>
+		protected void CheckProcess()
+		{
+			int nLastPercent = this.m_nPercent;
+			while (!this.m_Terminated)
+			{
+				int nPercent = this.m_nPercent;
+				if (nPercent != nLastPercent)
+				{
+					nLastPercent = nPercent;
+					this.raise_OnPercent(this, nPercent);
+				}
+				Thread.Sleep(10);
+			}
+		}
+
+		private unsafe void ReleaseUnmanaged()
+		{
+			Elnovex.XDL.XThread* ptr = this.m_pPercentThread;
+			this.m_pPercentThread = null;
+			if (ptr != null)
+			{
+				Module1.XThread_Destruct(ptr);
+				Module1.delete((void*)ptr);
+			}
+		}
 
 		public bool Terminated
 		{

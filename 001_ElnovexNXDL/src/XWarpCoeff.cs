@@ -48,6 +48,22 @@ namespace Elnovex.NXDL
 			Module1.bhu(this.m_pWC, angle, centerX, centerY);
 		}
 
+		private unsafe void ReleaseUnmanaged()
+		{
+			Elnovex.XDL.XWarpCoeff* ptr = this.m_pWC;
+			this.m_pWC = null;
+			if (ptr != null)
+			{
+				Module1.XWarpCoeff_Destruct(ptr);
+				Module1.delete((void*)ptr);
+			}
+		}
+
+		private void ReleaseManaged()
+		{
+			this.ReleaseUnmanaged();
+		}
+
 		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
 			if (!disposing)

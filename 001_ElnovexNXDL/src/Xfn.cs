@@ -54,6 +54,71 @@ public partial class Xfn {
   }
 
   /// <summary>
+  /// Stops the auto-clean threads and waits for them; with bCleanGCMap the SC, VC and FT stores
+  /// are cleaned too.
+  /// </summary>
+  public static void Close(bool bCleanGCMap) {
+    m_bStopGCMapSCThread = true;
+    m_bStopGCMapVCThread = true;
+    m_bStopGCMapFTThread = true;
+    foreach(Thread thread in new Thread[] { m_GCMapSCThread, m_GCMapVCThread, m_GCMapFTThread }) {
+      if(thread != null)
+        thread.Join();
+    }
+    m_GCMapSCThread = null;
+    m_GCMapVCThread = null;
+    m_GCMapFTThread = null;
+
+    if(bCleanGCMap) {
+      CleanGCMapSC();
+      CleanGCMapVC();
+      CleanGCMapFT();
+    }
+  }
+
+  /// <summary>
+  /// Each Clean method releases every object its stores hold through the native core and empties
+  /// the stores.
+  /// </summary>
+  public static void CleanGCMapSC() {
+    CleanGCStore(m_GCMapScene);
+    CleanGCStore(m_GCMapSC);
+  }
+
+  public static void CleanGCMapVC() {
+    CleanGCStore(m_GCMapVCBase);
+    CleanGCStore(m_GCMapVCLayer);
+    CleanGCStore(m_GCMapVCObj);
+  }
+
+  public static void CleanGCMapFT() {
+    CleanGCStore(m_GCMapFTDataSource);
+    CleanGCStore(m_GCMapFTLayer);
+    CleanGCStore(m_GCMapFTFeature);
+    CleanGCStore(m_GCMapFTGeom);
+  }
+
+  static unsafe void CleanGCStore(ArrayList store) {
+    if(store == null)
+      return;
+    lock(store) {
+      foreach(Int64 lPointer in store)
+        Elnovex.XDL.xObject.ReleaseXObject((Elnovex.XDL.XObject*)(IntPtr)lPointer);
+      store.Clear();
+    }
+  }
+
+  static unsafe void CleanGCStore(Dictionary<Int64, int> store) {
+    if(store == null)
+      return;
+    lock(store) {
+      foreach(Int64 lPointer in store.Keys)
+        Elnovex.XDL.xObject.ReleaseXObject((Elnovex.XDL.XObject*)(IntPtr)lPointer);
+      store.Clear();
+    }
+  }
+
+  /// <summary>
   /// Creates the list on first use; duplicates are not checked, so the same object can be added
   /// more than once.
   /// </summary>

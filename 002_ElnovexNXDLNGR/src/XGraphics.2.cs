@@ -19,6 +19,23 @@ namespace Elnovex.NXDL.NGR
         {
         }
 
+        /// <summary>
+        /// This emits one vertex from three coordinates. It is abstract, so each concrete back end
+        /// decides how the point is sent. The base class adds no range check: NaN, infinity and
+        /// very large values reach the override unchanged. The doubles keep about 15 to 16
+        /// significant digits, so a projected coordinate such as 6378137.125 passes through
+        /// exactly. An override that narrows to float keeps only about 7 digits. Between 4194304
+        /// and 8388608 floats are spaced 0.5 apart, so that value would come out as 6378137.0.
+        /// </summary>
+        public abstract void xglVertex3d(double x, double y, double z);
+        /// <summary>
+        /// This overload takes a vertex object instead of three numbers. The base declares no null
+        /// guard, so what a null argument does is decided by each override. The two overloads are
+        /// separate abstract members. A caller can switch between them freely only if the back end
+        /// makes both emit the same point for the same coordinates.
+        /// </summary>
+        public abstract void xglVertex3d(XVertex3d v);
+
         #region override methods
 
         public virtual void glVertex2d(double x, double y)

@@ -50,6 +50,51 @@ namespace Elnovex.NXDL.NGR
 			m_pTexture = null;
 		}
 
+		/// <summary>
+		/// Makes the native texture from a bitmap, replacing any texture held before. With
+		/// ApplyAlpha the pixels are RGBA and those of TransparentColor get alpha 0; without it
+		/// they are RGB. Mipmap, WrapType and FilterType go with it to the device. A null bitmap
+		/// gives false.
+		/// </summary>
+		unsafe public bool CreateTexture(Bitmap bitmap)
+		{
+			DestroyTexture();
+			if (bitmap == null)
+				return false;
+
+			int width = bitmap.Width, height = bitmap.Height, channels = m_bApplyAlpha ? 4 : 3;
+			byte[] pixels = new byte[width * height * channels];
+			System.Drawing.Imaging.BitmapData data = bitmap.LockBits(new Rectangle(0, 0, width, height),
+				System.Drawing.Imaging.ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+			try
+			{
+				for (int y = 0; y < height; y++)
+				{
+					byte* row = (byte*)data.Scan0 + y * data.Stride;
+					for (int x = 0; x < width; x++)
+					{
+						byte b = row[x * 4], g = row[x * 4 + 1], r = row[x * 4 + 2], a = row[x * 4 + 3];
+						int i = (y * width + x) * channels;
+						pixels[i] = r;
+						pixels[i + 1] = g;
+						pixels[i + 2] = b;
+						if (m_bApplyAlpha)
+							pixels[i + 3] = (r == m_TransparentColor.R && g == m_TransparentColor.G && b == m_TransparentColor.B) ? (byte)0 : a;
+					}
+				}
+			}
+			finally
+			{
+				bitmap.UnlockBits(data);
+			}
+
+			fixed (byte* p = pixels)
+			{
+				m_pTexture = Module1.XGRT2_Create(p, width, height, channels, m_bMipmap, (int)m_eWrapType, (int)m_eFilterType);
+			}
+			return m_pTexture != null;
+		}
+
 		unsafe public bool SendTextureToDevice()
 		{
 			if (m_pTexture == null)

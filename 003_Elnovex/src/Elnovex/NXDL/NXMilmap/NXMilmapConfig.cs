@@ -138,7 +138,7 @@ namespace Elnovex.NXDL.NXMilmap
                 disposable.Dispose();
         }
 
-        private String GetXMLString()
+        internal String GetXMLString()
         {
             // With no scales the result is an empty string, not an empty XMilmap document.
             if (arrScales.Count == 0)

@@ -19,6 +19,48 @@ namespace Elnovex.NXDL.NXMilmap
 
         private bool DesignMode;
 
+        public unsafe NXMilmapEngine()
+        {
+            m_MapViews = new ArrayList();
+            DesignMode = Xfn.DesignMode;
+            m_pMapEngine = NativeMethods.XMilmapEngine_Create();
+            m_pSource = null;
+            m_MessageFilter = new NXMilmapMessageFilter();
+        }
+
+        /// <summary>
+        /// Hands the message to the native engine; true means the engine has handled it.
+        /// </summary>
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool PreTranslateMessage(ref Message msg)
+        {
+            if (m_pMapEngine == null)
+                return false;
+
+            return NativeMethods.XMilmapEngine_PreTranslateMessage(m_pMapEngine, (HWND__*)msg.HWnd.ToPointer(),
+                (uint)msg.Msg, msg.WParam.ToInt32(), msg.LParam.ToInt32());
+        }
+
+        /// <summary>
+        /// Gives the engine its scale source, made from the config's XML, and sets it on the views
+        /// already added. A null or empty config leaves the engine without a source and gives false.
+        /// </summary>
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool SetScaleSource(NXMilmapConfig config)
+        {
+            MILMAP.XMilmapScaleSource* pSource = null;
+            if (config != null)
+                pSource = NativeMethods.XMilmapScaleSource_Create(config.GetXMLString());
+
+            for (int i = 0; i < m_MapViews.Count; ++i)
+                NativeMethods.XMilmapView_SetScaleSource(((NXMilmapView)m_MapViews[i]).m_pMilmapView, pSource);
+
+            if (m_pSource != null)
+                NativeMethods.XMilmapScaleSource_Destroy(m_pSource);
+            m_pSource = pSource;
+            return pSource != null;
+        }
+
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool AddView(ref NXMilmapView view)
         {
@@ -126,6 +168,22 @@ namespace Elnovex.NXDL.NXMilmap
         private void ReleaseOnDispose()
         {
             ReleaseOnFinalize();
+        }
+
+        private unsafe void ReleaseOnFinalize()
+        {
+            if (m_pSource != null)
+                NativeMethods.XMilmapScaleSource_Destroy(m_pSource);
+            m_pSource = null;
+
+            if (m_pMapEngine != null)
+                NativeMethods.XMilmapEngine_Destroy(m_pMapEngine);
+            m_pMapEngine = null;
+            m_MapViews.Clear();
+
+            if (m_MessageFilter != null)
+                m_MessageFilter.Dispose();
+            m_MessageFilter = null;
         }
 
         [HandleProcessCorruptedStateExceptions]

@@ -81,10 +81,10 @@ namespace Elnovex.NXDL.NXMilmap
 				}
 				
 				// 連結底層事件到該 Layer 內部的事件
-				(* m_pLayer2).OnRender = (int)Marshal.GetFunctionPointerForDelegate(OnRenderInner);
-				(* m_pLayer2).OnOrthoRender = (int)Marshal.GetFunctionPointerForDelegate(OnOrthoRenderInner);
-				(* m_pLayer2).OnWndProc = (int)Marshal.GetFunctionPointerForDelegate(OnWndProcInner);
-				(* m_pLayer2).OnClear = (int)Marshal.GetFunctionPointerForDelegate(OnClearInner);
+				(* m_pLayer2).OnRender = Marshal.GetFunctionPointerForDelegate(OnRenderInner);
+				(* m_pLayer2).OnOrthoRender = Marshal.GetFunctionPointerForDelegate(OnOrthoRenderInner);
+				(* m_pLayer2).OnWndProc = Marshal.GetFunctionPointerForDelegate(OnWndProcInner);
+				(* m_pLayer2).OnClear = Marshal.GetFunctionPointerForDelegate(OnClearInner);
 				
 				// Set last, so the base class sees a non-zero layer pointer only once all four
 				// callbacks are wired.

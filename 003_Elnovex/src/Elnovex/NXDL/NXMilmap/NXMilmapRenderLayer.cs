@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 using System.Runtime.ExceptionServices;
 using System.Security.Permissions;
 
-using XDef = Elnovex.XDL;
+using XDef = Elnovex.NXDL;
 using NXGR = Elnovex.NXDL.NGR;
 using MILMAP = Elnovex.XDL.MILMAP;
 
@@ -47,7 +47,7 @@ namespace Elnovex.NXDL.NXMilmap
         {
             NativeMethods.glVertex3d(x, y, z);
         }
-        public override void xglVertex3d(Elnovex.XDL.XVertex3d v)
+        public override void xglVertex3d(Elnovex.NXDL.XVertex3d v)
         {
             NativeMethods.glVertex3d(v.x, v.y, v.z);
         }

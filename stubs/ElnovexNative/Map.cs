@@ -271,6 +271,12 @@ public static unsafe class NativeMethods
 			view.layers.Add((IntPtr)pLayer);
 	}
 
+	internal static void RemoveRenderLayer(Elnovex.XDL.GR.XRenderLayer* pLayer)
+	{
+		foreach (View view in s_views.Values)
+			view.layers.Remove((IntPtr)pLayer);
+	}
+
 	public static Elnovex.XDL.MILMAP.XMilmapDrawArgs* XMilmapView_GetMilmapDrawArgs(Elnovex.XDL.MILMAP.XMilmapView* pView)
 	{
 		return pView != null ? &pView->args : s_pNoArgs;

@@ -5,6 +5,7 @@ using System.IO;
 using System.Windows.Forms;
 using Elnovex.NXDL.NGR;
 using Elnovex.NXDL.NXMilmap;
+using Elnovex.NXDL.NRS;
 using Xunit;
 
 // The views share one engine and Windows Forms, so the tests run one at a time.
@@ -198,6 +199,56 @@ namespace Elnovex.Tests
                 Assert.Null(args.AzimuthAng);
                 Assert.Null(args.Graphics);
                 Assert.Equal(Color.Black.ToArgb(), args.BackColor.ToArgb());
+            }
+        }
+
+        static void AssertNoNativeLayer(NXMilmapLayerImageProcess layer)
+        {
+            XDMComposite composite = new XDMComposite();
+            Assert.False(layer.AddXDMComposite(ref composite));
+            Assert.Null(layer.GetXDMCompManager());
+            Assert.False(layer.EnableShaderAlgorithm(true));
+            layer.LayerVisible = true;
+            Assert.False(layer.LayerVisible);
+            Assert.Equal(-1, layer.GetLayerID());
+        }
+
+        [Fact]
+        public void ImageProcessLayerAnswersNothingBeforeInitializeAndAfterDispose()
+        {
+            NXMilmapLayerImageProcess layer = new NXMilmapLayerImageProcess();
+            AssertNoNativeLayer(layer);
+            Assert.True(layer.Initialize());
+            layer.Dispose();
+            AssertNoNativeLayer(layer);
+            Assert.Equal(IntPtr.Zero, layer.m_pLayer);
+        }
+
+        [Fact]
+        public void InitializedImageProcessLayerKeepsCompositesAndJoinsAView()
+        {
+            NXMilmapView view = ShownView(out Form form);
+            try
+            {
+                NXMilmapLayerImageProcess layer = new NXMilmapLayerImageProcess();
+                Assert.True(view.AddRenderLayer(layer));
+
+                XDMComposite composite = new XDMComposite();
+                Assert.True(layer.AddXDMComposite(ref composite));
+                Assert.Equal(1, layer.GetXDMCompManager().Count);
+                Assert.True(layer.GetLayerID() > 0);
+                Assert.True(layer.LayerVisible);
+                layer.LayerVisible = false;
+                Assert.False(layer.LayerVisible);
+                Assert.True(layer.EnableShaderAlgorithm(true));
+                Assert.True(layer.EnableShaderAlgorithm(false));
+
+                layer.Dispose();
+                Paint(view);
+            }
+            finally
+            {
+                form.Dispose();
             }
         }
     }

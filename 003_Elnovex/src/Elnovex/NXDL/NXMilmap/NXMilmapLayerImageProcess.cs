@@ -40,14 +40,40 @@ public class NXMilmapLayerImageProcess : NXRenderLayer
         }
     }
 
-    private void DestroyLayer()
+    private unsafe void DestroyLayer()
     {
+        if (this.m_pLayer2 != null)
+        {
+            Module1.XImageProcessLayer_Destroy(this.m_pLayer2);
+            this.m_pLayer2 = null;
+        }
         this.ReleaseLayer();
     }
 
     private void ReleaseLayer()
     {
         this.m_XDMCompManager = null;
+    }
+
+    /// <summary>
+    /// Makes the native image-process layer and the composite manager; a layer that has them
+    /// keeps them.
+    /// </summary>
+    [return: MarshalAs(UnmanagedType.U1)]
+    public override unsafe bool Initialize()
+    {
+        if (this.m_pLayer2 == null)
+        {
+            XImageProcessLayer* layerPtr = Module1.XImageProcessLayer_Create();
+            if (layerPtr == null)
+            {
+                return false;
+            }
+            this.m_pLayer2 = layerPtr;
+            this.m_pLayer = new IntPtr(layerPtr);
+            this.m_XDMCompManager = new XDMCompManager();
+        }
+        return true;
     }
 
     /// <summary>

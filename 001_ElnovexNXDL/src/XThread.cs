@@ -22,6 +22,8 @@ namespace Elnovex.NXDL
 
 		protected int m_nPercent;
 
+		private int m_nCheckedPercent;
+
 		protected unsafe Elnovex.XDL.XThread* m_pPercentThread;
 
 		private bool m_Terminated;
@@ -45,20 +47,32 @@ namespace Elnovex.NXDL
 
 		/// <summary>
 		/// The check thread: while the process runs it raises OnPercent each time m_nPercent
-		/// changes. Terminate ends it.
+		/// changes from the value last checked, which a run carries on from the one before it.
+		/// Terminate ends it; the finally block still raises the change made last.
 		/// </summary>
 		protected void CheckProcess()
 		{
-			int nLastPercent = this.m_nPercent;
-			while (!this.m_Terminated)
+			try
 			{
-				int nPercent = this.m_nPercent;
-				if (nPercent != nLastPercent)
+				while (!this.m_Terminated)
 				{
-					nLastPercent = nPercent;
-					this.raise_OnPercent(this, nPercent);
+					this.CheckPercent();
+					Thread.Sleep(10);
 				}
-				Thread.Sleep(10);
+			}
+			finally
+			{
+				this.CheckPercent();
+			}
+		}
+
+		private void CheckPercent()
+		{
+			int nPercent = this.m_nPercent;
+			if (nPercent != this.m_nCheckedPercent)
+			{
+				this.m_nCheckedPercent = nPercent;
+				this.raise_OnPercent(this, nPercent);
 			}
 		}
 

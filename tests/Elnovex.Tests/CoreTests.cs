@@ -208,17 +208,22 @@ namespace Elnovex.Tests
 
         class PercentThread : XThread
         {
+            public string Percents = "";
+            public Thread Checker;
+            public readonly ManualResetEvent Reported = new ManualResetEvent(false);
+
             public PercentThread()
             {
-                OnProcess += s => { for (int i = 1; i <= 2; i++) { m_nPercent = i * 50; Thread.Sleep(150); } return true; };
+                OnPercent += (s, p) => { Percents += p + " "; Checker = Thread.CurrentThread; Reported.Set(); };
+                // 50 right after Resume; 100 once 50 is reported, and OnProcess returns at once.
+                OnProcess += s => { m_nPercent = 50; Reported.WaitOne(30000); m_nPercent = 100; return true; };
             }
         }
 
         static void RunToEnd(XThread thread)
         {
             thread.Resume();
-            for (int i = 0; i < 200 && !thread.Terminated; i++)
-                Thread.Sleep(10);
+            Assert.True(SpinWait.SpinUntil(() => thread.Terminated, 30000));
         }
 
         [Fact]
@@ -235,13 +240,11 @@ namespace Elnovex.Tests
                 RunToEnd(t);
             }
             Assert.Equal("success fail ", result);
-            Assert.True(good.Terminated);
 
             PercentThread counting = new PercentThread();
-            string percents = "";
-            counting.OnPercent += (s, p) => percents += p + " ";
             RunToEnd(counting);
-            Assert.Equal("50 100 ", percents);
+            Assert.True(counting.Checker.Join(30000));
+            Assert.Equal("50 100 ", counting.Percents);
         }
 
         [Fact]

@@ -112,7 +112,8 @@ namespace Elnovex.NXDL.NXMilmap
                 }
             }
             catch (Exception e) when (e is XmlException || e is System.IO.IOException
-                || e is UnauthorizedAccessException || e is FormatException || e is OverflowException)
+                || e is UnauthorizedAccessException || e is FormatException || e is ArgumentException
+                || e is OverflowException)
             {
                 return false;
             }

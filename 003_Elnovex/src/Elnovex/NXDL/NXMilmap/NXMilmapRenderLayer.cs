@@ -227,7 +227,7 @@ namespace Elnovex.NXDL.NXMilmap
                     return null;
 
                 Double val = pMila->fAzimuthAngDeg;
-                XDef.XAngle ret = new XDef.XAngle(val);
+                XDef.XAngle ret = XDef.XAngle.FromDegree(val);
 
                 return ret;
             }

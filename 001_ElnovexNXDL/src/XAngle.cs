@@ -62,8 +62,8 @@ namespace Elnovex.NXDL
         }
 
         /// <summary>
-        /// Only the degree part carries the sign, taken from Math.Sign. For example, -30.5125°
-        /// prints as -30ﾟ30'45.000".
+        /// Only the degree part carries the sign, written before it for any negative angle. For
+        /// example, -30.5125° prints as -30ﾟ30'45.000", and -0.5° as -0ﾟ30'0.000".
         /// </summary>
         public string GetDmsString()
         {
@@ -74,7 +74,7 @@ namespace Elnovex.NXDL
             rAngFrac = (rAngAbs - Math.Floor(rAngAbs)) * 60.0;
             double sec = (rAngFrac - Math.Floor(rAngFrac)) * 60.0;
 
-            return String.Format("{0}ﾟ{1}'{2:f3}\"", Math.Sign(val) * (int)(rAngAbs), (int)(rAngFrac), sec);
+            return String.Format("{0}{1}ﾟ{2}'{3:f3}\"", val < 0 ? "-" : "", (int)(rAngAbs), (int)(rAngFrac), sec);
         }
 
         /// <summary>

@@ -22,8 +22,8 @@ namespace Elnovex.NXDL
 			this.m_ID = other.m_ID;
 			this.m_imgCoord = new XVertex2d();
 			new XVertex3d();
-			this.m_imgCoord = other.m_imgCoord;
-			this.m_refCoord = other.m_refCoord;
+			this.m_imgCoord = new XVertex2d(other.m_imgCoord);
+			this.m_refCoord = new XVertex3d(other.m_refCoord);
 			this.m_Used = other.m_Used;
 		}
 
@@ -76,7 +76,7 @@ namespace Elnovex.NXDL
 			XVertex2d xVertex2d = this.m_imgCoord;
 			xVertex2d.x = imgCoord.x;
 			xVertex2d.y = imgCoord.y;
-			this.m_refCoord = other.m_refCoord;
+			this.m_refCoord = new XVertex3d();
 			this.m_refCoord.x = other.m_refCoord.x;
 			this.m_refCoord.y = other.m_refCoord.y;
 			this.m_refCoord.z = other.m_refCoord.z;

@@ -155,6 +155,8 @@ public partial class Xfn {
 
   static private Dictionary<Int64, int>	m_GCMapGeneric = null;
 
+  static private readonly object m_GCMapInitLock = new object();
+
   static private Thread m_GCMapSCThread = null;
   static private bool m_bStopGCMapSCThread = false;
 
@@ -202,7 +204,9 @@ public partial class Xfn {
   /// </summary>
   public static unsafe void AddToGCMapVC(void* pObj, int type) {
     // The first call creates all three stores together and starts the cleanup thread once, so the
-    // thread only runs after something has been registered.
+    // thread only runs after something has been registered; the lock keeps two first calls from
+    // each creating them.
+    lock(m_GCMapInitLock)
     if(m_GCMapVCObj == null) {
       m_GCMapVCObj = new Dictionary<Int64, int>();
       m_GCMapVCLayer = new ArrayList();
@@ -331,9 +335,11 @@ public partial class Xfn {
   /// Add methods makes the others usable too.
   /// </summary>
   public static unsafe void AddToGCMapFTFeature(void* pObj) {
+    lock(m_GCMapInitLock)
     if(m_GCMapFTFeature == null) {
-      // Replaces all four stores at once. If another Add method has already created them, this
-      // branch is skipped because its own store is no longer null.
+      // Creates all four stores at once, under the same lock as the other Add methods. If another
+      // Add method has already created them, this branch is skipped because its own store is no
+      // longer null.
       m_GCMapFTGeom = new Dictionary<Int64, int>();
       m_GCMapFTFeature = new ArrayList();
       m_GCMapFTLayer = new ArrayList();
@@ -359,6 +365,7 @@ public partial class Xfn {
   }
 
   public static unsafe void AddToGCMapFTGeom(void* pObj) {
+    lock(m_GCMapInitLock)
     if(m_GCMapFTGeom == null) {
       m_GCMapFTGeom = new Dictionary<Int64, int>();
       m_GCMapFTFeature = new ArrayList();
@@ -382,6 +389,7 @@ public partial class Xfn {
   }
 
   public static unsafe void AddToGCMapFTLayer(void* pObj) {
+    lock(m_GCMapInitLock)
     if(m_GCMapFTLayer == null) {
       m_GCMapFTGeom = new Dictionary<Int64, int>();
       m_GCMapFTFeature = new ArrayList();
@@ -406,6 +414,7 @@ public partial class Xfn {
   }
 
   public static unsafe void AddToGCMapFTDataSource(void* pObj) {
+    lock(m_GCMapInitLock)
     if(m_GCMapFTDataSource == null) {
       m_GCMapFTGeom = new Dictionary<Int64, int>();
       m_GCMapFTFeature = new ArrayList();
@@ -528,6 +537,7 @@ public partial class Xfn {
   /// records the pointer once.
   /// </summary>
   public static unsafe void AddToGCMapGeneric(void* pObj) {
+    lock(m_GCMapInitLock)
     if(m_GCMapGeneric == null) {
       m_GCMapGeneric = new Dictionary<Int64, int>();
     }
@@ -606,7 +616,8 @@ public partial class Xfn {
     int nGCInterval = m_nDefaultAutoCleanGCMapTime;
     int nTimerCount = 0;
     while(m_bStopGCMapSCThread == false) {
-      lMemoryUsage = System.Diagnostics.Process.GetCurrentProcess().PrivateMemorySize64;
+      using(Process process = System.Diagnostics.Process.GetCurrentProcess())
+        lMemoryUsage = process.PrivateMemorySize64;
 
       if(m_bEnalbeAutoGCMapSC == false) {
         m_bStopGCMapSCThread = true;
@@ -646,7 +657,8 @@ public partial class Xfn {
     int nGCInterval = m_nDefaultAutoCleanGCMapTime;
     int nTimerCount = 0;
     while(m_bStopGCMapVCThread == false) {
-      lMemoryUsage = System.Diagnostics.Process.GetCurrentProcess().PrivateMemorySize64;
+      using(Process process = System.Diagnostics.Process.GetCurrentProcess())
+        lMemoryUsage = process.PrivateMemorySize64;
 
       if(m_bEnalbeAutoGCMapVC == false) {
         m_bStopGCMapVCThread = true;
@@ -682,7 +694,8 @@ public partial class Xfn {
     int nGCInterval = m_nDefaultAutoCleanGCMapTime;
     int nTimerCount = 0;
     while(m_bStopGCMapFTThread == false) {
-      lMemoryUsage = System.Diagnostics.Process.GetCurrentProcess().PrivateMemorySize64;
+      using(Process process = System.Diagnostics.Process.GetCurrentProcess())
+        lMemoryUsage = process.PrivateMemorySize64;
       if(m_bEnalbeAutoGCMapFT == false) {
         m_bStopGCMapFTThread = true;
         return;

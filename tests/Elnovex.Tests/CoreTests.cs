@@ -15,6 +15,7 @@ namespace Elnovex.Tests
             XAngle angle = XAngle.FromDms(30, 30, 45);
             Assert.Equal(30.5125, angle.deg, 9);
             Assert.Equal("-30ﾟ30'45.000\"", new XAngle(-angle.rad).GetDmsString());
+            Assert.Equal("-0ﾟ30'0.000\"", XAngle.FromDegree(-0.5).GetDmsString());
             int deg = 0, min = 0; double sec = 0;
             new XAngle(-angle.rad).GetDms(ref deg, ref min, ref sec);
             Assert.Equal(new[] { 30, 30 }, new[] { deg, min });
@@ -89,7 +90,9 @@ namespace Elnovex.Tests
                 Assert.False(other.Used);
                 Assert.True(other.imgCoord.IsEqual(new XVertex2d(1, 2)));
                 Assert.True(other.refCoord.IsEqual(new XVertex3d(3, 4, 5)));
+                other.imgCoord.x = other.refCoord.x = 99;
             }
+            Assert.True(gcp.imgCoord.IsEqual(new XVertex2d(1, 2)) && gcp.refCoord.IsEqual(new XVertex3d(3, 4, 5)));
             Native.tagXGCP native = new Native.tagXGCP { ID = 3, used = 1 };
             native.refCoord.z = 9;
             XGCP fromNative = new XGCP(&native);

@@ -148,8 +148,14 @@ namespace Elnovex.Tests
                 Assert.False(filter.PreFilterMessage(ref wheel));
                 Assert.False(filter.PreFilterMessage(ref move));
                 Assert.False(filter.PreFilterMessage(ref elsewhere));
+                NXMilmapEngine engine = NXMilmapView.m_MapEngine;
+                NXMilmapView.m_MapEngine = null;
+                Message key = new Message { HWnd = form.Handle, Msg = 256 };
+                bool keySwallowed = filter.PreFilterMessage(ref key);
+                NXMilmapView.m_MapEngine = engine;
                 filter.Dispose();
 
+                Assert.False(keySwallowed);
                 Assert.Equal(new[] { 522 }, received);
             }
             finally

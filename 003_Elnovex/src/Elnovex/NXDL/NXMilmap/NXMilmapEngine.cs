@@ -75,8 +75,8 @@ namespace Elnovex.NXDL.NXMilmap
             if (m_MapViews.Contains(view) == true)
                 return false;
 
-            // The view is already in m_MapViews before the native call, so a failed AddView leaves
-            // it listed with a null m_pMilmapView.
+            // The view is already in m_MapViews before the native call; a failed AddView takes it
+            // off the list again, so it can be added later.
             m_MapViews.Add(view);
             NXMilmapView m = (NXMilmapView)m_MapViews[m_MapViews.Count - 1];
 
@@ -89,7 +89,10 @@ namespace Elnovex.NXDL.NXMilmap
             m.m_pMilmapView = pMapView;
 
             if (pMapView == null)
+            {
+                m_MapViews.Remove(view);
                 return false;
+            }
 
             MILMAP.XMilmapScaleSource* pScaleSource = m_pSource;
             if (pScaleSource != null)

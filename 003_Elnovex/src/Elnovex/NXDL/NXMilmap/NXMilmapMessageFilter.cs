@@ -36,9 +36,9 @@ namespace Elnovex.NXDL.NXMilmap
             if (NXMilmapView.m_MapEngine != null)
                 return NXMilmapView.m_MapEngine.PreTranslateMessage(ref m);
 
-            // When no engine exists these three messages are still swallowed, because returning
-            // true stops their dispatch.
-            return true;
+            // When no engine exists these three messages pass through too, so the windows still get
+            // their keys and wheel.
+            return false;
         }
         [HandleProcessCorruptedStateExceptions]
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)

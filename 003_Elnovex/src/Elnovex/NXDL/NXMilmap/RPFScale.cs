@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Runtime.InteropServices;
 using System.Runtime.ExceptionServices;
+using System.Security;
 using System.Security.Permissions;
 
 namespace Elnovex.NXDL.NXMilmap
@@ -44,12 +45,12 @@ namespace Elnovex.NXDL.NXMilmap
             if (arrDataSrc.Count == 0)
                 return "";
 
-            // strName and the data sources are inserted without XML escaping, so a quote,
-            // ampersand or angle bracket in them gives malformed XML.
-            String strRet = "<Scale Type=\"RPF\" Name=\"" + strName + "\">";
+            // strName and the data sources are escaped, so a quote, ampersand or angle bracket in
+            // them stays text.
+            String strRet = "<Scale Type=\"RPF\" Name=\"" + SecurityElement.Escape(strName) + "\">";
 
             for (int i = 0; i < arrDataSrc.Count; ++i)
-                strRet += "<DataSource>" + arrDataSrc[i] + "</DataSource>";
+                strRet += "<DataSource>" + SecurityElement.Escape(Convert.ToString(arrDataSrc[i])) + "</DataSource>";
 
             return strRet + "</Scale>";
         }
@@ -118,11 +119,11 @@ namespace Elnovex.NXDL.NXMilmap
 
             // With strName "PBI" and nLevel 3 the opening tag is <Scale Type="PBI" Name="PBI"
             // Level="3">.
-            String strRet = "<Scale Type=\"PBI\" Name=\"" + strName + "\"" + " Level=\""
+            String strRet = "<Scale Type=\"PBI\" Name=\"" + SecurityElement.Escape(strName) + "\"" + " Level=\""
                 + nLevel + "\">";
 
             for (int i = 0; i < arrDataSrc.Count; ++i)
-                strRet += "<DataSource>" + arrDataSrc[i] + "</DataSource>";
+                strRet += "<DataSource>" + SecurityElement.Escape(Convert.ToString(arrDataSrc[i])) + "</DataSource>";
 
             return strRet + "</Scale>";
         }

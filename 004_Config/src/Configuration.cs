@@ -231,17 +231,17 @@ namespace Config
         }
 
         /// <summary>
-        /// Writes back to the data group; Convert.ToInt32 turns a null MinLevel, MaxLevel or Font
-        /// into 0, not -1, and a non-numeric string throws FormatException.
+        /// Writes back to the data group; a null MinLevel, MaxLevel or Font goes back as -1, the
+        /// unset value, and a non-numeric string throws FormatException.
         /// </summary>
         public void Clone(ref XPBTDataGroup inData)
         {
             inData.Name = this.Name;
             inData.ID = Convert.ToInt32(this.ID);
             //-----[Extend Attribute]-----
-            inData.PBPTextMaxLevel = Convert.ToInt32(this.MaxLevel);
-            inData.PBPTextMinLevel = Convert.ToInt32(this.MinLevel);
-            inData.PBPTextFontSize = Convert.ToInt32(this.Font);
+            inData.PBPTextMaxLevel = this.MaxLevel == null ? -1 : Convert.ToInt32(this.MaxLevel);
+            inData.PBPTextMinLevel = this.MinLevel == null ? -1 : Convert.ToInt32(this.MinLevel);
+            inData.PBPTextFontSize = this.Font == null ? -1 : Convert.ToInt32(this.Font);
             //----------------------------
         }
     }

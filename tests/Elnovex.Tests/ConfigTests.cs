@@ -107,6 +107,9 @@ namespace Elnovex.Tests
             Assert.Null(item.Font);
             Assert.Null(item.MinLevel);
             Assert.Null(item.MaxLevel);
+            XPBTDataGroup group = cfg.PBPGroups[0];
+            item.Clone(ref group);
+            Assert.Equal(new[] { -1, -1, -1 }, new[] { group.PBPTextFontSize, group.PBPTextMinLevel, group.PBPTextMaxLevel });
             Assert.Equal(new[] { "MaxTileCount", "0" }, new[] { cfg.GLOBAL_bitList[0].Name, cfg.GLOBAL_bitList[0].Value });
         }
 

@@ -119,8 +119,8 @@ namespace Elnovex.NXDL
 
         public static XAngle Abs(XAngle Ang)
         {
-            double temp = Math.Abs(Ang.rad);
-            return new XAngle(temp);
+            return new XAngle(Math.Abs(Ang.rad));
+
         }
 
         public static XAngle operator -(double a, XAngle b)

@@ -12,7 +12,7 @@ namespace Elnovex.NXDL
         /// <summary>
         /// 광속 ( m/s )
         /// </summary>
-        public const double LightSpeed = (double)2.99792458e+8;
+        public const double LightSpeed = 2.99792458e+8;
 
         /// <summary>
         /// 원주율.
@@ -36,32 +36,32 @@ namespace Elnovex.NXDL
         public const double Deg2Rad = Math.PI / 180.0;
 
         /// <summary>하루의 초 수.</summary>
-        public const double SecPerDay = (double)(60 * 60 * 24 );
+        public const double SecPerDay = 60 * 60 * 24;
 
         /// <summary>
         /// 적도 반경 ( a1 ) ( Semimajor equatorial radius ) ㉠
         /// </summary>
-        public const double EarthR1 = (double)6378137.0;
+        public const double EarthR1 = 6378137.0;
 
         /// <summary>
         /// 남북극 반경 ( b ) ( Semiminor polar radius ) ㉠
         /// </summary>
-        public const double EarthR2 = (double)6356752.0;
+        public const double EarthR2 = 6356752.0;
 
         /// <summary>
         /// 이심율 ㉠
         /// </summary>
-        public const double EarthEccen = (double)0.081819190842622;
+        public const double EarthEccen = 0.081819190842622;
 
         /// <summary>
         /// 이심율의 제곱
         /// </summary>
-        public const double EarthEccen2 = (double)0.00669437999014;
+        public const double EarthEccen2 = 0.00669437999014;
 
         /// <summary>
         /// 지구타원체의 편평율
         /// </summary>
-        public const double EarthFlattening = (double)0.0033528106647;
+        public const double EarthFlattening = 0.0033528106647;
     } // nXDL::XConstants{}
 
 }  // namespace nXDL

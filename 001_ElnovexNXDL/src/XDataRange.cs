@@ -46,7 +46,7 @@ namespace Elnovex.NXDL
         /// <summary>
         /// Minimum signed 64 bits real number
         /// </summary>
-        public const double MIN_REAL64 = (double)-1.7e+308;
+        public const double MIN_REAL64 = -1.7e+308;
 
         /// <summary>
         /// Maximum unsigned 8 bits integer
@@ -86,7 +86,7 @@ namespace Elnovex.NXDL
         /// <summary>
         /// Maximum signed 64 bits real number
         /// </summary>
-        public const double MAX_REAL64 = (double)1.7e+308;
+        public const double MAX_REAL64 = 1.7e+308;
 
         /// <summary>
         /// Small signed 32 bits real number
@@ -96,7 +96,7 @@ namespace Elnovex.NXDL
         /// <summary>
         /// Small signed 64 bits real number
         /// </summary>
-        public const double SML_REAL64 = (double)1.0e-307;
+        public const double SML_REAL64 = 1.0e-307;
 
     } // nXDL::XDataRange{}
 

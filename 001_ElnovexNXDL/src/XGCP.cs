@@ -20,8 +20,6 @@ namespace Elnovex.NXDL
 		public XGCP(XGCP other)
 		{
 			this.m_ID = other.m_ID;
-			this.m_imgCoord = new XVertex2d();
-			new XVertex3d();
 			this.m_imgCoord = new XVertex2d(other.m_imgCoord);
 			this.m_refCoord = new XVertex3d(other.m_refCoord);
 			this.m_Used = other.m_Used;
@@ -34,15 +32,13 @@ namespace Elnovex.NXDL
 		public unsafe XGCP(tagXGCP* pObj)
 		{
 			this.m_imgCoord = new XVertex2d();
-			XVertex3d xVertex3d = new XVertex3d();
-			this.m_refCoord = xVertex3d;
+			this.m_refCoord = new XVertex3d();
 			this.m_ID = pObj->ID;
-			XVertex2d xVertex2d = this.m_imgCoord;
-			xVertex2d.x = pObj->imgCoord.x;
-			xVertex2d.y = pObj->imgCoord.y;
-			xVertex3d.x = pObj->refCoord.x;
-			xVertex3d.y = pObj->refCoord.y;
-			xVertex3d.z = pObj->refCoord.z;
+			this.m_imgCoord.x = pObj->imgCoord.x;
+			this.m_imgCoord.y = pObj->imgCoord.y;
+			this.m_refCoord.x = pObj->refCoord.x;
+			this.m_refCoord.y = pObj->refCoord.y;
+			this.m_refCoord.z = pObj->refCoord.z;
 			this.m_Used = pObj->used != 0;
 		}
 
@@ -72,10 +68,9 @@ namespace Elnovex.NXDL
 		public XGCP op_Assign(XGCP other)
 		{
 			this.m_ID = other.m_ID;
-			XVertex2d imgCoord = other.m_imgCoord;
-			XVertex2d xVertex2d = this.m_imgCoord;
-			xVertex2d.x = imgCoord.x;
-			xVertex2d.y = imgCoord.y;
+			this.m_imgCoord.x = other.m_imgCoord.x;
+			this.m_imgCoord.y = other.m_imgCoord.y;
+
 			this.m_refCoord = new XVertex3d();
 			this.m_refCoord.x = other.m_refCoord.x;
 			this.m_refCoord.y = other.m_refCoord.y;

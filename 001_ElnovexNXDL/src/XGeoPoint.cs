@@ -22,12 +22,10 @@ namespace Elnovex.NXDL
 			this.m_hgt = 0.0;
 			this.m_ecr = new XVertex3d(0.0, 0.0, 0.0);
 			this.m_eec = new XVertex3d(0.0, 0.0, 0.0);
-			XAngle xAngle = this.m_lon;
-			xAngle.rad = point.m_lon.rad;
-			XAngle xAngle2 = this.m_lat;
-			xAngle2.rad = point.m_lat.rad;
+			this.m_lon.rad = point.m_lon.rad;
+			this.m_lat.rad = point.m_lat.rad;
 			this.m_hgt = point.m_hgt;
-			this.llh(xAngle, xAngle2, this.m_hgt);
+			this.llh(this.m_lon, this.m_lat, this.m_hgt);
 		}
 
 		/// <summary>
@@ -40,12 +38,7 @@ namespace Elnovex.NXDL
 			this.m_hgt = 0.0;
 			this.m_ecr = new XVertex3d(0.0, 0.0, 0.0);
 			this.m_eec = new XVertex3d(0.0, 0.0, 0.0);
-			XAngle xAngle = this.m_lon;
-			xAngle.rad = 0.0;
-			XAngle xAngle2 = this.m_lat;
-			xAngle2.rad = 0.0;
-			this.m_hgt = 0.0;
-			this.llh(xAngle, xAngle2, 0.0);
+			this.llh(this.m_lon, this.m_lat, 0.0);
 		}
 
 		private void ReleaseUnmanaged()
@@ -169,8 +162,8 @@ namespace Elnovex.NXDL
 		/// </summary>
 		public void llhd(double lon, double lat, double hgt)
 		{
-			this.m_lon.rad = lon * 0.017453292519943295;
-			this.m_lat.rad = lat * 0.017453292519943295;
+			this.m_lon.rad = lon * XConstants.Deg2Rad;
+			this.m_lat.rad = lat * XConstants.Deg2Rad;
 			this.m_hgt = hgt;
 			this.llh(this.m_lon, this.m_lat, hgt);
 		}
@@ -181,17 +174,15 @@ namespace Elnovex.NXDL
 		/// </summary>
 		public XVertex3d llhd()
 		{
-			return new XVertex3d(this.m_lon.rad * 57.29577951308232, this.m_lat.rad * 57.29577951308232, this.m_hgt);
+			return new XVertex3d(this.m_lon.rad * XConstants.Rad2Deg, this.m_lat.rad * XConstants.Rad2Deg, this.m_hgt);
 		}
 
 		public void llhr(double lon, double lat, double hgt)
 		{
-			XAngle lat2 = this.m_lat;
-			lat2.rad = lat;
-			XAngle lon2 = this.m_lon;
-			lon2.rad = lon;
+			this.m_lat.rad = lat;
+			this.m_lon.rad = lon;
 			this.m_hgt = hgt;
-			this.llh(lon2, lat2, hgt);
+			this.llh(this.m_lon, this.m_lat, hgt);
 		}
 
 		public XVertex3d llhr()
@@ -216,13 +207,13 @@ namespace Elnovex.NXDL
 		{
 			get
 			{
-				return this.m_lon.rad * 57.29577951308232;
+				return this.m_lon.rad * XConstants.Rad2Deg;
 			}
 			set
 			{
 				// The latitude is turned back into degrees only so llhd can convert it to radians
 				// again; the round trip can change its last bits.
-				this.llhd(value, this.m_lat.rad * 57.29577951308232, this.m_hgt);
+				this.llhd(value, this.m_lat.rad * XConstants.Rad2Deg, this.m_hgt);
 			}
 		}
 
@@ -234,14 +225,8 @@ namespace Elnovex.NXDL
 			}
 			set
 			{
-				XAngle lat = this.m_lat;
-				double rad = lat.rad;
-				double hgt = this.m_hgt;
-				XAngle lon = this.m_lon;
-				lon.rad = value;
-				lat.rad = rad;
-				this.m_hgt = hgt;
-				this.llh(lon, lat, hgt);
+				this.m_lon.rad = value;
+				this.llh(this.m_lon, this.m_lat, this.m_hgt);
 			}
 		}
 
@@ -261,11 +246,11 @@ namespace Elnovex.NXDL
 		{
 			get
 			{
-				return this.m_lat.rad * 57.29577951308232;
+				return this.m_lat.rad * XConstants.Rad2Deg;
 			}
 			set
 			{
-				this.llhd(this.m_lon.rad * 57.29577951308232, value, this.m_hgt);
+				this.llhd(this.m_lon.rad * XConstants.Rad2Deg, value, this.m_hgt);
 			}
 		}
 
@@ -277,12 +262,9 @@ namespace Elnovex.NXDL
 			}
 			set
 			{
-				XAngle lat = this.m_lat;
-				lat.rad = value;
-				double hgt = this.m_hgt;
-				XAngle lon = this.m_lon;
-				this.m_hgt = hgt;
-				this.llh(lon, lat, hgt);
+				this.m_lat.rad = value;
+				this.llh(this.m_lon, this.m_lat, this.m_hgt);
+
 			}
 		}
 
@@ -337,7 +319,7 @@ namespace Elnovex.NXDL
 		/// </summary>
 		public unsafe Elnovex.XDL.XGeoPoint* GetUnmanObj(Elnovex.XDL.XGeoPoint* dest)
 		{
-			Module1.bhh(dest, this.m_lon.rad, this.m_lat.rad, this.m_hgt);
+			Module1.XGeoPoint_XGeoPoint(dest, this.m_lon.rad, this.m_lat.rad, this.m_hgt);
 			return dest;
 		}
 

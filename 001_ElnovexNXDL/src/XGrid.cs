@@ -10,32 +10,33 @@ namespace Elnovex.NXDL
 		public unsafe Elnovex.XDL.XGrid* m_pGridTmp;
 
 		/// <summary>
-		/// Allocates 64 bytes and constructs the native grid in place; the flag frees the memory
-		/// only if construction throws. m_pGridTmp keeps its default null.
+		/// Allocates 64 bytes and constructs the native grid in place; bConstructed lets the finally
+		/// block free the memory only if construction throws. m_pGridTmp keeps its default null.
+
 		/// </summary>
 		public unsafe XGrid(int RSize, int CSize, eDataType dataType)
 		{
-			Elnovex.XDL.XGrid* ptr2 = (Elnovex.XDL.XGrid*)Module1.@new(64u);
-			bool flag = false;
+			Elnovex.XDL.XGrid* pMemory = (Elnovex.XDL.XGrid*)Module1.@new(64u);
+			bool bConstructed = false;
 			Elnovex.XDL.XGrid* ptr;
 			try
 			{
-				if (ptr2 != null)
+				if (pMemory != null)
 				{
-					ptr = Module1.bhl(ptr2, RSize, CSize, (int)dataType);
-					flag = true;
+					ptr = Module1.XGrid_XGrid(pMemory, RSize, CSize, (int)dataType);
+					bConstructed = true;
 				}
 				else
 				{
 					ptr = null;
-					flag = true;
+					bConstructed = true;
 				}
 			}
 			finally
 			{
-				if (!flag)
+				if (!bConstructed)
 				{
-					Module1.delete((void*)ptr2);
+					Module1.delete(pMemory);
 				}
 			}
 			this.m_pGrid = ptr;
@@ -43,27 +44,27 @@ namespace Elnovex.NXDL
 
 		public unsafe XGrid()
 		{
-			Elnovex.XDL.XGrid* ptr2 = (Elnovex.XDL.XGrid*)Module1.@new(64u);
-			bool flag = false;
+			Elnovex.XDL.XGrid* pMemory = (Elnovex.XDL.XGrid*)Module1.@new(64u);
+			bool bConstructed = false;
 			Elnovex.XDL.XGrid* ptr;
 			try
 			{
-				if (ptr2 != null)
+				if (pMemory != null)
 				{
-					ptr = Module1.bhl(ptr2);
-					flag = true;
+					ptr = Module1.XGrid_XGrid(pMemory);
+					bConstructed = true;
 				}
 				else
 				{
 					ptr = null;
-					flag = true;
+					bConstructed = true;
 				}
 			}
 			finally
 			{
-				if (!flag)
+				if (!bConstructed)
 				{
-					Module1.delete((void*)ptr2);
+					Module1.delete(pMemory);
 				}
 			}
 			this.m_pGrid = ptr;
@@ -73,7 +74,7 @@ namespace Elnovex.NXDL
 		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool Reform(int RSize, int CSize)
 		{
-			return Module1.bhn(this.m_pGrid, RSize, CSize);
+			return Module1.XGrid_Reform(this.m_pGrid, RSize, CSize);
 		}
 
 		/// <summary>
@@ -83,58 +84,47 @@ namespace Elnovex.NXDL
 		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool Subset(out XGrid gridNew, int R1, int R2, int C1, int C2)
 		{
-			XGrid xGrid = new XGrid();
-			gridNew = xGrid;
-			return Module1.bhk(this.m_pGrid, xGrid.m_pGrid, R1, R2, C1, C2);
+			gridNew = new XGrid();
+			return Module1.XGrid_Subset(this.m_pGrid, gridNew.m_pGrid, R1, R2, C1, C2);
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool FlipVert(out XGrid gridNew)
 		{
-			XGrid xGrid = new XGrid();
-			gridNew = xGrid;
-			return Module1.bhj(this.m_pGrid, xGrid.m_pGrid);
+			gridNew = new XGrid();
+			return Module1.XGrid_FlipVert(this.m_pGrid, gridNew.m_pGrid);
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool FlipHorz(out XGrid gridNew)
 		{
-			XGrid xGrid = new XGrid();
-			gridNew = xGrid;
-			return Module1.bhi(this.m_pGrid, xGrid.m_pGrid);
+			gridNew = new XGrid();
+			return Module1.XGrid_FlipHorz(this.m_pGrid, gridNew.m_pGrid);
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool GetRowVector(out XGrid gridNew, int Row)
 		{
-			Elnovex.XDL.XGrid* ptr = this.m_pGrid;
-			XGrid xGrid = new XGrid();
-			gridNew = xGrid;
+			gridNew = new XGrid();
 			// Row and column bounds are inclusive: with CSize 100 the row covers columns 0 to 99.
-			int cSize = *(int*)((byte*)ptr + 16);
-			return Module1.bhk(ptr, xGrid.m_pGrid, Row, Row, 0, cSize - 1);
+			return Module1.XGrid_Subset(this.m_pGrid, gridNew.m_pGrid, Row, Row, 0, this.CSize - 1);
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool GetColVector(out XGrid gridNew, int Col)
 		{
-			Elnovex.XDL.XGrid* ptr = this.m_pGrid;
-			XGrid xGrid = new XGrid();
-			gridNew = xGrid;
-			// RSize is read from byte offset 12, so the column covers rows 0 to RSize - 1.
-			int rSize = *(int*)((byte*)ptr + 12);
-			return Module1.bhk(ptr, xGrid.m_pGrid, 0, rSize - 1, Col, Col);
+			gridNew = new XGrid();
+			// The column covers rows 0 to RSize - 1.
+			return Module1.XGrid_Subset(this.m_pGrid, gridNew.m_pGrid, 0, this.RSize - 1, Col, Col);
 		}
 
 		/// <summary>
-		/// Module1.aqm is passed for the remaining three arguments.
+		/// Module1.XGrid_UnsetFillValue is passed for the remaining three arguments.
 		/// </summary>
 		public unsafe void FillValue(double val)
 		{
-			Elnovex.XDL.XGrid* ptr = this.m_pGrid;
-			double value = val;
-			double value2 = Module1.aqm;
-			Module1.bck(ptr, value, value2, value2, Module1.aqm);
+			Module1.XGrid_FillValue(this.m_pGrid, val, Module1.XGrid_UnsetFillValue, Module1.XGrid_UnsetFillValue, Module1.XGrid_UnsetFillValue);
+
 		}
 
 		/// <summary>

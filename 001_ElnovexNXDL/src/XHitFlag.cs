@@ -15,38 +15,39 @@ namespace Elnovex.NXDL
         public unsafe tagXHitFlag* m_pHitFlag;
 
         /// <summary>
-        /// A new hit flag starts with Flag 0 and Index -1. flag2 is set on both branches, so the
-        /// finally block deletes the block only if an exception leaves the try first.
+        /// A new hit flag starts with Flag 0 and Index -1. bConstructed is set on both branches, so
+        /// the finally block deletes the block only if an exception leaves the try first.
+
         /// </summary>
         public unsafe XHitFlag()
         {
-            this.m_pHitFlag = (tagXHitFlag*)0;
-            tagXHitFlag* tagXHitFlagPointer1 = (tagXHitFlag*)Module1.@new(8);
-            bool flag2 = false;
-            tagXHitFlag* tagXHitFlagPointer2;
+            this.m_pHitFlag = null;
+            tagXHitFlag* pMemory = (tagXHitFlag*)Module1.@new(8);
+            bool bConstructed = false;
+            tagXHitFlag* pHitFlag;
             try
             {
-                if ((tagXHitFlagPointer1 != null))
+                if (pMemory != null)
                 {
-                    tagXHitFlagPointer1->Flag = 0;
-                    tagXHitFlagPointer1->Index = -1;
-                    tagXHitFlagPointer2 = tagXHitFlagPointer1;
-                    flag2 = true;
+                    pMemory->Flag = 0;
+                    pMemory->Index = -1;
+                    pHitFlag = pMemory;
+                    bConstructed = true;
                 }
                 else
                 {
-                    tagXHitFlagPointer2 = (tagXHitFlag*)0;
-                    flag2 = true;
+                    pHitFlag = null;
+                    bConstructed = true;
                 }
             }
             finally
             {
-                if (!flag2)
+                if (!bConstructed)
                 {
-                    Module1.delete((void*)tagXHitFlagPointer1);
+                    Module1.delete(pMemory);
                 }
             }
-            this.m_pHitFlag = tagXHitFlagPointer2;
+            this.m_pHitFlag = pHitFlag;
         }
 
         ~XHitFlag()
@@ -56,24 +57,22 @@ namespace Elnovex.NXDL
 
         private unsafe void DestroyHitFlag()
         {
-            tagXHitFlag* tagXHitFlagPointer1 = this.m_pHitFlag;
-            if (tagXHitFlagPointer1 != null)
+            if (this.m_pHitFlag != null)
             {
-                Module1.delete((void*)tagXHitFlagPointer1);
+                Module1.delete(this.m_pHitFlag);
             }
             // The pointer is nulled after delete so that a second Dispose, or the finalizer, never
             // frees the block twice.
-            this.m_pHitFlag = (tagXHitFlag*)0;
+            this.m_pHitFlag = null;
         }
 
         private unsafe void FinalizeHitFlag()
         {
-            tagXHitFlag* tagXHitFlagPointer2 = this.m_pHitFlag;
-            if (tagXHitFlagPointer2 != null)
+            if (this.m_pHitFlag != null)
             {
-                Module1.delete((void*)tagXHitFlagPointer2);
+                Module1.delete(this.m_pHitFlag);
             }
-            this.m_pHitFlag = (tagXHitFlag*)0;
+            this.m_pHitFlag = null;
         }
 
         [HandleProcessCorruptedStateExceptions]
@@ -105,7 +104,8 @@ namespace Elnovex.NXDL
         {
             get
             {
-                return (int)(this.m_pHitFlag->Index);
+                return this.m_pHitFlag->Index;
+
             }
             set
             {

@@ -113,7 +113,7 @@ namespace Elnovex.NXDL
 		public unsafe uint Resume()
 		{
 			this.m_Terminated = false;
-			bool resumed = Module1.bhr(this.m_pPercentThread);
+			bool resumed = Module1.XThread_Resume(this.m_pPercentThread);
 			if (this.m_CheckThread != null && this.m_CheckThread.IsAlive)
 			{
 				this.m_CheckThread.Abort();
@@ -127,15 +127,13 @@ namespace Elnovex.NXDL
 			// Both fields were just set to null, so these conditions always hold.
 			if (this.m_CheckThread == null)
 			{
-				Thread thread = new Thread(new ThreadStart(this.CheckProcess));
-				this.m_CheckThread = thread;
-				thread.Start();
+				this.m_CheckThread = new Thread(new ThreadStart(this.CheckProcess));
+				this.m_CheckThread.Start();
 			}
 			if (this.m_ProcessThread == null)
 			{
-				Thread thread2 = new Thread(new ThreadStart(this.Process));
-				this.m_ProcessThread = thread2;
-				thread2.Start();
+				this.m_ProcessThread = new Thread(new ThreadStart(this.Process));
+				this.m_ProcessThread.Start();
 			}
 			if (!resumed)
 			{
@@ -151,7 +149,7 @@ namespace Elnovex.NXDL
 		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool Terminate()
 		{
-			if (!Module1.bhq(this.m_pPercentThread))
+			if (!Module1.XThread_Terminate(this.m_pPercentThread))
 			{
 				return false;
 			}
@@ -175,7 +173,8 @@ namespace Elnovex.NXDL
 			Elnovex.XDL.XThread* ptr = this.m_pPercentThread;
 			// Reads the int at byte offset 4 of the native object: nonzero means valid, and a null
 			// pointer gives false.
-			return ptr != null && ((*(int*)((byte*)ptr + 4) != 0) ? 1 : 0) == 1;
+			return ptr != null && *(int*)((byte*)ptr + 4) != 0;
+
 		}
 
 		/// <summary>
@@ -357,7 +356,7 @@ namespace Elnovex.NXDL
 			}
 			set
 			{
-				Module1.bhp(this.m_pPercentThread, (int)value);
+				Module1.XThread_SetPriority(this.m_pPercentThread, (int)value);
 			}
 		}
 

@@ -5,7 +5,7 @@ using Elnovex.XDL;
 namespace Elnovex.NXDL
 {
     /// <summary>
-    /// The native ao layout is x at offset 0 and y at offset 8. The pointer constructor and
+    /// The native vertex layout is x at offset 0 and y at offset 8. The pointer constructor and
     /// GetUnmanObj must keep to that layout. == compares references; use IsEqual for values.
     /// </summary>
     public class XVertex2d
@@ -16,7 +16,7 @@ namespace Elnovex.NXDL
         /// <summary>
         /// val must be non-null and point to at least 16 readable bytes.
         /// </summary>
-        public unsafe XVertex2d(ao* val)
+        public unsafe XVertex2d(Elnovex.XDL.XVertex2d* val)
         {
             this.x = *((double*)val);
             this.y = *((double*)(((byte*)val) + 8));
@@ -111,10 +111,9 @@ namespace Elnovex.NXDL
         /// </summary>
         public void Normalize()
         {
-            double length = ((this.x * this.x) + (this.y * this.y));
-            double num2 = System.Math.Sqrt(length);
-            this.x /= num2;
-            this.y /= num2;
+            double length = System.Math.Sqrt((this.x * this.x) + (this.y * this.y));
+            this.x /= length;
+            this.y /= length;
         }
 
         /// <summary>
@@ -123,9 +122,9 @@ namespace Elnovex.NXDL
         /// </summary>
         public XVertex2d GetNormalize()
         {
-            double length = ((this.x * this.x) + (this.y * this.y));
-            double num2 = System.Math.Sqrt(length);
-            return new XVertex2d(this.x / num2, this.y / num2);
+            double length = System.Math.Sqrt((this.x * this.x) + (this.y * this.y));
+            return new XVertex2d(this.x / length, this.y / length);
+
         }
 
         public double norm()
@@ -154,7 +153,7 @@ namespace Elnovex.NXDL
         /// This writes x and y at offsets 0 and 8 and returns a, so a must point to at least 16
         /// writable bytes.
         /// </summary>
-        public unsafe ao* GetUnmanObj(ao* a)
+        public unsafe Elnovex.XDL.XVertex2d* GetUnmanObj(Elnovex.XDL.XVertex2d* a)
         {
             *((double*)a) = this.x;
             *((double*)(((byte*)a) + 8)) = this.y;

@@ -12,7 +12,7 @@ namespace Elnovex.NXDL
 
 		public int y;
 
-		public unsafe XVertex2i(ay* val)
+		public unsafe XVertex2i(Elnovex.XDL.XVertex2i* val)
 		{
 			this.x = val->x;
 			this.y = val->y;
@@ -57,12 +57,12 @@ namespace Elnovex.NXDL
 		/// </summary>
 		public static XVertex2i operator *(double times, XVertex2i v1)
 		{
-			return new XVertex2i((int)((double)v1.x * times), (int)((double)v1.y * times));
+			return new XVertex2i((int)(v1.x * times), (int)(v1.y * times));
 		}
 
 		public static XVertex2i operator *(XVertex2i v1, double times)
 		{
-			return new XVertex2i((int)((double)v1.x * times + 0.5), (int)((double)v1.y * times + 0.5));
+			return new XVertex2i((int)(v1.x * times + 0.5), (int)(v1.y * times + 0.5));
 		}
 
 		/// <summary>
@@ -70,19 +70,17 @@ namespace Elnovex.NXDL
 		/// </summary>
 		public static XVertex2i operator /(XVertex2i v1, double divisor)
 		{
-			return new XVertex2i((int)((double)v1.x / divisor + 0.5), (int)((double)v1.y / divisor + 0.5));
+			return new XVertex2i((int)(v1.x / divisor + 0.5), (int)(v1.y / divisor + 0.5));
 		}
 
 		public double dotProduct(XVertex2i v1)
 		{
-			int num = this.y;
-			int num2 = this.x;
-			return (double)(v1.y * num + v1.x * num2);
+			return v1.y * this.y + v1.x * this.x;
 		}
 
 		public static double dotProduct(XVertex2i v1, XVertex2i v2)
 		{
-			return (double)(v1.y * v2.y + v1.x * v2.x);
+			return v1.y * v2.y + v1.x * v2.x;
 		}
 
 		/// <summary>
@@ -91,31 +89,22 @@ namespace Elnovex.NXDL
 		/// </summary>
 		public void Normalize()
 		{
-			int num = this.y;
-			int num2 = this.x;
 			// Squares are taken in int, so components above about 46340 overflow before the
 			// conversion to double.
-			double num3 = (double)(num2 * num2 + num * num);
-			double num4 = Math.Sqrt(num3);
-			this.x = (int)((double)this.x / num4);
-			this.y = (int)((double)this.y / num4);
+			double length = Math.Sqrt(this.x * this.x + this.y * this.y);
+			this.x = (int)(this.x / length);
+			this.y = (int)(this.y / length);
 		}
 
 		public XVertex2i GetNormalize()
 		{
-			int num = this.x;
-			int num2 = this.y;
-			double num3 = (double)(num * num + num2 * num2);
-			double num4 = Math.Sqrt(num3);
-			return new XVertex2i((int)((double)this.x / num4), (int)((double)this.y / num4));
+			double length = Math.Sqrt(this.x * this.x + this.y * this.y);
+			return new XVertex2i((int)(this.x / length), (int)(this.y / length));
 		}
 
 		public double norm()
 		{
-			int num = this.y;
-			int num2 = this.x;
-			double num3 = (double)(num2 * num2 + num * num);
-			return Math.Sqrt(num3);
+			return Math.Sqrt(this.x * this.x + this.y * this.y);
 		}
 
 		/// <summary>
@@ -123,9 +112,7 @@ namespace Elnovex.NXDL
 		/// </summary>
 		public double norm2()
 		{
-			int num = this.y;
-			int num2 = this.x;
-			return (double)(num2 * num2 + num * num);
+			return this.x * this.x + this.y * this.y;
 		}
 
 		public bool IsEqual(XVertex2i val)
@@ -137,17 +124,15 @@ namespace Elnovex.NXDL
 		{
 			get
 			{
-				int num = this.y;
-				int num2 = this.x;
-				double num3 = (double)(num2 * num2 + num * num);
-				return Math.Sqrt(num3);
+				return Math.Sqrt(this.x * this.x + this.y * this.y);
+
 			}
 		}
 
 		/// <summary>
 		/// Fills the caller's native struct and returns the same pointer.
 		/// </summary>
-		public unsafe ay* GetUnmanObj(ay* dest)
+		public unsafe Elnovex.XDL.XVertex2i* GetUnmanObj(Elnovex.XDL.XVertex2i* dest)
 		{
 			dest->x = this.x;
 			dest->y = this.y;

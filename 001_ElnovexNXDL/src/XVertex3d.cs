@@ -5,7 +5,7 @@ using Elnovex.XDL;
 namespace Elnovex.NXDL
 {
     /// <summary>
-    /// The native ar layout is x, y and z at offsets 0, 8 and 16. The pointer constructor and
+    /// The native vertex layout is x, y and z at offsets 0, 8 and 16. The pointer constructor and
     /// GetUnmanObj must keep to that layout. == compares references; use IsEqual for values.
     /// </summary>
     public class XVertex3d
@@ -17,7 +17,7 @@ namespace Elnovex.NXDL
         /// <summary>
         /// val must be non-null and point to at least 24 readable bytes.
         /// </summary>
-        public unsafe XVertex3d(ar* val)
+        public unsafe XVertex3d(Elnovex.XDL.XVertex3d* val)
         {
             this.x = *((double*)val);
             this.y = *((double*)(((byte*)val) + 8));
@@ -129,11 +129,10 @@ namespace Elnovex.NXDL
         /// </summary>
         public void Normalize()
         {
-            double length = ((this.x * this.x) + (this.y * this.y)) + (this.z * this.z);
-            double num2 = System.Math.Sqrt(length);
-            this.x /= num2;
-            this.y /= num2;
-            this.z /= num2;
+            double length = System.Math.Sqrt(((this.x * this.x) + (this.y * this.y)) + (this.z * this.z));
+            this.x /= length;
+            this.y /= length;
+            this.z /= length;
         }
 
         /// <summary>
@@ -141,9 +140,8 @@ namespace Elnovex.NXDL
         /// </summary>
         public XVertex3d GetNormalize()
         {
-            double length = ((this.x * this.x) + (this.y * this.y)) + (this.z * this.z);
-            double num2 = System.Math.Sqrt(length);
-            return new XVertex3d(this.x / num2, this.y / num2, this.z / num2);
+            double length = System.Math.Sqrt(((this.x * this.x) + (this.y * this.y)) + (this.z * this.z));
+            return new XVertex3d(this.x / length, this.y / length, this.z / length);
         }
 
         public double norm()
@@ -162,10 +160,11 @@ namespace Elnovex.NXDL
         /// </summary>
         public static XAngle GetAngle(XVertex3d v1, XVertex3d v2)
         {
-            double num2 = ((v1.y * v2.y) + (v1.x * v2.x)) + (v1.z * v2.z);
-            double num4 = System.Math.Sqrt((((v1.x * v1.x) + (v1.y * v1.y)) + (v1.z * v1.z)));
-            double num3 = System.Math.Sqrt((((v2.x * v2.x) + (v2.y * v2.y)) + (v2.z * v2.z)));
-            return new XAngle(System.Math.Acos(num2 / (num3 * num4)));
+            double dot = ((v1.y * v2.y) + (v1.x * v2.x)) + (v1.z * v2.z);
+            double length1 = System.Math.Sqrt((((v1.x * v1.x) + (v1.y * v1.y)) + (v1.z * v1.z)));
+            double length2 = System.Math.Sqrt((((v2.x * v2.x) + (v2.y * v2.y)) + (v2.z * v2.z)));
+            return new XAngle(System.Math.Acos(dot / (length2 * length1)));
+
         }
 
         public double Length
@@ -180,7 +179,7 @@ namespace Elnovex.NXDL
         /// This writes x, y and z at offsets 0, 8 and 16 and returns a, so a must point to at least
         /// 24 writable bytes.
         /// </summary>
-        public unsafe ar* GetUnmanObj(ar* a)
+        public unsafe Elnovex.XDL.XVertex3d* GetUnmanObj(Elnovex.XDL.XVertex3d* a)
         {
             *((double*)a) = this.x;
             *((double*)(((byte*)a) + 8)) = this.y;

@@ -4,7 +4,7 @@ using Elnovex.XDL;
 namespace Elnovex.NXDL
 {
     /// <summary>
-    /// The native av layout is x, y, z and w at offsets 0, 8, 16 and 24. The pointer constructor
+    /// The native vertex layout is x, y, z and w at offsets 0, 8, 16 and 24. The pointer constructor
     /// and GetUnmanObj must keep to that layout. == compares references; use IsEqual for values.
     /// </summary>
     public class XVertex4d
@@ -17,7 +17,7 @@ namespace Elnovex.NXDL
         /// <summary>
         /// val must be non-null and point to at least 32 readable bytes.
         /// </summary>
-        public unsafe XVertex4d(av* val)
+        public unsafe XVertex4d(Elnovex.XDL.XVertex4d* val)
         {
             this.x = *((double*)val);
             this.y = *((double*)(((byte*)val) + 8));
@@ -101,11 +101,11 @@ namespace Elnovex.NXDL
         /// </summary>
         public void Normalize()
         {
-            double num = this.norm();
-            this.x /= num;
-            this.y /= num;
-            this.z /= num;
-            this.w /= num;
+            double length = this.norm();
+            this.x /= length;
+            this.y /= length;
+            this.z /= length;
+            this.w /= length;
         }
 
         /// <summary>
@@ -114,8 +114,8 @@ namespace Elnovex.NXDL
         /// </summary>
         public XVertex4d GetNormalize()
         {
-            double num = this.norm();
-            return new XVertex4d(this.x / num, this.y / num, this.z / num, this.w / num);
+            double length = this.norm();
+            return new XVertex4d(this.x / length, this.y / length, this.z / length, this.w / length);
         }
 
         /// <summary>
@@ -124,17 +124,13 @@ namespace Elnovex.NXDL
         /// </summary>
         public double norm()
         {
-            double num = ((this.x * this.x) + (this.y * this.y)) + (this.z * this.z);
-            double num2 = (this.w * this.w);
-            double num3 = num + num2;
-            return System.Math.Sqrt(num3);
+            return System.Math.Sqrt((((this.x * this.x) + (this.y * this.y)) + (this.z * this.z)) + (this.w * this.w));
         }
 
         public double norm2()
         {
-            double num = ((this.x * this.x) + (this.y * this.y)) + (this.z * this.z);
-            double num2 = (this.w * this.w);
-            return num + num2;
+            return (((this.x * this.x) + (this.y * this.y)) + (this.z * this.z)) + (this.w * this.w);
+
         }
 
         public double Length
@@ -149,7 +145,7 @@ namespace Elnovex.NXDL
         /// This writes all four components at offsets 0, 8, 16 and 24 and returns a, so a must
         /// point to at least 32 writable bytes.
         /// </summary>
-        public unsafe av* GetUnmanObj(av* a)
+        public unsafe Elnovex.XDL.XVertex4d* GetUnmanObj(Elnovex.XDL.XVertex4d* a)
         {
             *((double*)a) = this.x;
             *((double*)(((byte*)a) + 8)) = this.y;

@@ -8,33 +8,33 @@ namespace Elnovex.NXDL
 		public unsafe Elnovex.XDL.XWarpCoeff* m_pWC;
 
 		/// <summary>
-		/// Allocates 192 bytes and constructs the native object in place; the flag makes the
+		/// Allocates 192 bytes and constructs the native object in place; bConstructed makes the
 		/// finally block free the memory only if construction throws. A null allocation leaves
 		/// m_pWC null.
 		/// </summary>
 		public unsafe XWarpCoeff()
 		{
-			Elnovex.XDL.XWarpCoeff* ptr2 = (Elnovex.XDL.XWarpCoeff*)Module1.@new(192u);
-			bool flag = false;
+			Elnovex.XDL.XWarpCoeff* pMemory = (Elnovex.XDL.XWarpCoeff*)Module1.@new(192u);
+			bool bConstructed = false;
 			Elnovex.XDL.XWarpCoeff* ptr;
 			try
 			{
-				if (ptr2 != null)
+				if (pMemory != null)
 				{
-					ptr = Module1.bhw(ptr2);
-					flag = true;
+					ptr = Module1.XWarpCoeff_XWarpCoeff(pMemory);
+					bConstructed = true;
 				}
 				else
 				{
 					ptr = null;
-					flag = true;
+					bConstructed = true;
 				}
 			}
 			finally
 			{
-				if (!flag)
+				if (!bConstructed)
 				{
-					Module1.delete((void*)ptr2);
+					Module1.delete(pMemory);
 				}
 			}
 			this.m_pWC = ptr;
@@ -45,7 +45,7 @@ namespace Elnovex.NXDL
 		/// </summary>
 		public unsafe void CreateRotation(double angle, double centerX, double centerY)
 		{
-			Module1.bhu(this.m_pWC, angle, centerX, centerY);
+			Module1.XWarpCoeff_CreateRotation(this.m_pWC, angle, centerX, centerY);
 		}
 
 		private unsafe void ReleaseUnmanaged()

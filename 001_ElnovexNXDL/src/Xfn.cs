@@ -166,9 +166,9 @@ public partial class Xfn {
   static private Thread m_GCMapFTThread = null;
   static private bool m_bStopGCMapFTThread = false;
 
-  static private bool m_bEnalbeAutoGCMapSC = true;
-  static private bool m_bEnalbeAutoGCMapVC = true;
-  static private bool m_bEnalbeAutoGCMapFT = true;
+  static private bool m_bEnableAutoGCMapSC = true;
+  static private bool m_bEnableAutoGCMapVC = true;
+  static private bool m_bEnableAutoGCMapFT = true;
 
   static private int m_nDefaultAutoCleanGCMapTime = 30;
 
@@ -214,7 +214,7 @@ public partial class Xfn {
 
       // If auto-cleaning is turned off before this first call, no thread is started, and none is
       // started on later calls either.
-      if(m_bEnalbeAutoGCMapVC == true) {
+      if(m_bEnableAutoGCMapVC == true) {
         m_GCMapVCThread = new System.Threading.Thread(CleanGCMapVCThread);
         m_GCMapVCThread.Start();
       }
@@ -224,8 +224,7 @@ public partial class Xfn {
       if(m_GCMapVCBase != null) {
         lock(m_GCMapVCBase) {
           Int64 lPointer = (Int64)(IntPtr)pObj;
-          Int64 lPointer64 = lPointer;
-          if(!m_GCMapVCBase.Contains(lPointer64)) {
+          if(!m_GCMapVCBase.Contains(lPointer)) {
             // The native object is unlocked only the first time its pointer is filed; a repeat
             // call for the same pointer neither unlocks it again nor adds a duplicate.
             Elnovex.XDL.xObject.UnlockXObject((Elnovex.XDL.XObject*)pObj);
@@ -237,8 +236,8 @@ public partial class Xfn {
       if(m_GCMapVCLayer != null) {
         lock(m_GCMapVCLayer) {
           Int64 lPointer = (Int64)(IntPtr)pObj;
-          Int64 lPointer64 = lPointer;
-          if(!m_GCMapVCLayer.Contains(lPointer64)) {
+          if(!m_GCMapVCLayer.Contains(lPointer)) {
+
             Elnovex.XDL.xObject.UnlockXObject((Elnovex.XDL.XObject*)pObj);
             m_GCMapVCLayer.Add(lPointer);
           }
@@ -344,7 +343,7 @@ public partial class Xfn {
       m_GCMapFTFeature = new ArrayList();
       m_GCMapFTLayer = new ArrayList();
       m_GCMapFTDataSource = new ArrayList();
-      if(m_bEnalbeAutoGCMapFT == true) {
+      if(m_bEnableAutoGCMapFT == true) {
         m_GCMapFTThread = new System.Threading.Thread(CleanGCMapFTThread);
         m_GCMapFTThread.Start();
       }
@@ -353,8 +352,7 @@ public partial class Xfn {
     if(m_GCMapFTFeature != null) {
       lock(m_GCMapFTFeature) {
         Int64 lPointer = (Int64)(IntPtr)pObj;
-        Int64 lPointer64 = lPointer;
-        if(!m_GCMapFTFeature.Contains(lPointer64)) {
+        if(!m_GCMapFTFeature.Contains(lPointer)) {
           // As in the VC stores, the native object is unlocked only when its pointer is first
           // filed.
           Elnovex.XDL.xObject.UnlockXObject((Elnovex.XDL.XObject*)pObj);
@@ -371,7 +369,7 @@ public partial class Xfn {
       m_GCMapFTFeature = new ArrayList();
       m_GCMapFTLayer = new ArrayList();
       m_GCMapFTDataSource = new ArrayList();
-      if(m_bEnalbeAutoGCMapFT == true) {
+      if(m_bEnableAutoGCMapFT == true) {
         m_GCMapFTThread = new System.Threading.Thread(CleanGCMapFTThread);
         m_GCMapFTThread.Start();
       }
@@ -395,7 +393,7 @@ public partial class Xfn {
       m_GCMapFTFeature = new ArrayList();
       m_GCMapFTLayer = new ArrayList();
       m_GCMapFTDataSource = new ArrayList();
-      if(m_bEnalbeAutoGCMapFT == true) {
+      if(m_bEnableAutoGCMapFT == true) {
         m_GCMapFTThread = new System.Threading.Thread(CleanGCMapFTThread);
         m_GCMapFTThread.Start();
       }
@@ -404,8 +402,7 @@ public partial class Xfn {
     if(m_GCMapFTLayer != null) {
       lock(m_GCMapFTLayer) {
         Int64 lPointer = (Int64)(IntPtr)pObj;
-        Int64 lPointer64 = lPointer;
-        if(!m_GCMapFTLayer.Contains(lPointer64)) {
+        if(!m_GCMapFTLayer.Contains(lPointer)) {
           Elnovex.XDL.xObject.UnlockXObject((Elnovex.XDL.XObject*)pObj);
           m_GCMapFTLayer.Add(lPointer);
         }
@@ -420,7 +417,7 @@ public partial class Xfn {
       m_GCMapFTFeature = new ArrayList();
       m_GCMapFTLayer = new ArrayList();
       m_GCMapFTDataSource = new ArrayList();
-      if(m_bEnalbeAutoGCMapFT == true) {
+      if(m_bEnableAutoGCMapFT == true) {
         m_GCMapFTThread = new System.Threading.Thread(CleanGCMapFTThread);
         m_GCMapFTThread.Start();
       }
@@ -429,8 +426,7 @@ public partial class Xfn {
     if(m_GCMapFTDataSource != null) {
       lock(m_GCMapFTDataSource) {
         Int64 lPointer = (Int64)(IntPtr)pObj;
-        Int64 lPointer64 = lPointer;
-        if(!m_GCMapFTDataSource.Contains(lPointer64)) {
+        if(!m_GCMapFTDataSource.Contains(lPointer)) {
           Elnovex.XDL.xObject.UnlockXObject((Elnovex.XDL.XObject*)pObj);
           m_GCMapFTDataSource.Add(lPointer);
         }
@@ -556,8 +552,8 @@ public partial class Xfn {
     if(m_GCMapGeneric == null)
       return false;
     lock(m_GCMapGeneric) {
-      bool bfound = m_GCMapGeneric.ContainsKey((long)(IntPtr)pObj);
-      return bfound;
+      return m_GCMapGeneric.ContainsKey((long)(IntPtr)pObj);
+
     }
   }
 
@@ -592,18 +588,18 @@ public partial class Xfn {
   /// to false makes the thread exit on its next pass.
   /// </summary>
   public static bool EnableAutoGCMapSC {
-    get { return m_bEnalbeAutoGCMapSC; }
-    set { m_bEnalbeAutoGCMapSC = value; }
+    get { return m_bEnableAutoGCMapSC; }
+    set { m_bEnableAutoGCMapSC = value; }
   }
 
   public static bool EnableAutoGCMapVC {
-    get { return m_bEnalbeAutoGCMapVC; }
-    set { m_bEnalbeAutoGCMapVC = value; }
+    get { return m_bEnableAutoGCMapVC; }
+    set { m_bEnableAutoGCMapVC = value; }
   }
 
   public static bool EnableAutoGCMapFT {
-    get { return m_bEnalbeAutoGCMapFT; }
-    set { m_bEnalbeAutoGCMapFT = value; }
+    get { return m_bEnableAutoGCMapFT; }
+    set { m_bEnableAutoGCMapFT = value; }
   }
 
   /// <summary>
@@ -619,7 +615,7 @@ public partial class Xfn {
       using(Process process = System.Diagnostics.Process.GetCurrentProcess())
         lMemoryUsage = process.PrivateMemorySize64;
 
-      if(m_bEnalbeAutoGCMapSC == false) {
+      if(m_bEnableAutoGCMapSC == false) {
         m_bStopGCMapSCThread = true;
         return;
       }
@@ -660,7 +656,7 @@ public partial class Xfn {
       using(Process process = System.Diagnostics.Process.GetCurrentProcess())
         lMemoryUsage = process.PrivateMemorySize64;
 
-      if(m_bEnalbeAutoGCMapVC == false) {
+      if(m_bEnableAutoGCMapVC == false) {
         m_bStopGCMapVCThread = true;
         return;
       }
@@ -696,7 +692,7 @@ public partial class Xfn {
     while(m_bStopGCMapFTThread == false) {
       using(Process process = System.Diagnostics.Process.GetCurrentProcess())
         lMemoryUsage = process.PrivateMemorySize64;
-      if(m_bEnalbeAutoGCMapFT == false) {
+      if(m_bEnableAutoGCMapFT == false) {
         m_bStopGCMapFTThread = true;
         return;
       }

@@ -7,16 +7,16 @@ using System.Runtime.InteropServices;
 namespace Elnovex.XDL
 {
 	/// <summary>Two doubles: x, y.</summary>
-	public struct ao { public double x, y; }
+	public struct XVertex2d { public double x, y; }
 
 	/// <summary>Three doubles: x, y, z.</summary>
-	public struct ar { public double x, y, z; }
+	public struct XVertex3d { public double x, y, z; }
 
 	/// <summary>Four doubles: x, y, z, w.</summary>
-	public struct av { public double x, y, z, w; }
+	public struct XVertex4d { public double x, y, z, w; }
 
 	/// <summary>Two ints: x, y.</summary>
-	public struct ay { public int x, y; }
+	public struct XVertex2i { public int x, y; }
 
 	public struct XAngle { public double rad; }
 
@@ -24,8 +24,8 @@ namespace Elnovex.XDL
 
 	public struct tagXGCP
 	{
-		public ao imgCoord;
-		public ar refCoord;
+		public XVertex2d imgCoord;
+		public XVertex3d refCoord;
 		public int used;
 		public int ID;
 	}
@@ -97,7 +97,7 @@ namespace Elnovex.XDL
 public static unsafe partial class Module1
 {
 	/// <summary>Value of an unset fill channel: such a channel takes the first value.</summary>
-	public static readonly double aqm = double.NaN;
+	public static readonly double XGrid_UnsetFillValue = double.NaN;
 
 	public static void* @new(uint size)
 	{
@@ -113,7 +113,7 @@ public static unsafe partial class Module1
 			Marshal.FreeHGlobal((IntPtr)p);
 	}
 
-	public static void bhh(Elnovex.XDL.XGeoPoint* dest, double lon, double lat, double hgt)
+	public static void XGeoPoint_XGeoPoint(Elnovex.XDL.XGeoPoint* dest, double lon, double lat, double hgt)
 	{
 		dest->lon = lon;
 		dest->lat = lat;
@@ -122,7 +122,7 @@ public static unsafe partial class Module1
 
 	#region XWarpCoeff
 
-	public static Elnovex.XDL.XWarpCoeff* bhw(Elnovex.XDL.XWarpCoeff* p)
+	public static Elnovex.XDL.XWarpCoeff* XWarpCoeff_XWarpCoeff(Elnovex.XDL.XWarpCoeff* p)
 	{
 		*p = default(Elnovex.XDL.XWarpCoeff);
 		p->a[1] = 1.0;
@@ -136,7 +136,7 @@ public static unsafe partial class Module1
 	}
 
 	/// <summary>Rotation by angle (radians) about (centerX, centerY).</summary>
-	public static void bhu(Elnovex.XDL.XWarpCoeff* p, double angle, double centerX, double centerY)
+	public static void XWarpCoeff_CreateRotation(Elnovex.XDL.XWarpCoeff* p, double angle, double centerX, double centerY)
 	{
 		double c = Math.Cos(angle), s = Math.Sin(angle);
 		*p = default(Elnovex.XDL.XWarpCoeff);
@@ -167,8 +167,7 @@ public static unsafe partial class Module1
 		p->bRunning = 0;
 	}
 
-	/// <summary>Resume.</summary>
-	public static bool bhr(Elnovex.XDL.XThread* p)
+	public static bool XThread_Resume(Elnovex.XDL.XThread* p)
 	{
 		if (p == null || p->bValid == 0)
 			return false;
@@ -176,8 +175,7 @@ public static unsafe partial class Module1
 		return true;
 	}
 
-	/// <summary>Terminate.</summary>
-	public static bool bhq(Elnovex.XDL.XThread* p)
+	public static bool XThread_Terminate(Elnovex.XDL.XThread* p)
 	{
 		if (p == null || p->bValid == 0)
 			return false;
@@ -185,8 +183,7 @@ public static unsafe partial class Module1
 		return true;
 	}
 
-	/// <summary>Set priority.</summary>
-	public static void bhp(Elnovex.XDL.XThread* p, int priority)
+	public static void XThread_SetPriority(Elnovex.XDL.XThread* p, int priority)
 	{
 		if (p != null)
 			p->nPriority = priority;
@@ -214,14 +211,14 @@ public static unsafe partial class Module1
 		return true;
 	}
 
-	public static Elnovex.XDL.XGrid* bhl(Elnovex.XDL.XGrid* p)
+	public static Elnovex.XDL.XGrid* XGrid_XGrid(Elnovex.XDL.XGrid* p)
 	{
 		*p = default(Elnovex.XDL.XGrid);
 		Allocate(p, 0, 0, 0);
 		return p;
 	}
 
-	public static Elnovex.XDL.XGrid* bhl(Elnovex.XDL.XGrid* p, int rSize, int cSize, int dataType)
+	public static Elnovex.XDL.XGrid* XGrid_XGrid(Elnovex.XDL.XGrid* p, int rSize, int cSize, int dataType)
 	{
 		*p = default(Elnovex.XDL.XGrid);
 		if (!Allocate(p, rSize, cSize, dataType))
@@ -236,8 +233,8 @@ public static unsafe partial class Module1
 		p->RSize = p->CSize = 0;
 	}
 
-	/// <summary>Reform: new size, keeping the cells that lie inside both sizes.</summary>
-	public static bool bhn(Elnovex.XDL.XGrid* p, int rSize, int cSize)
+	/// <summary>New size, keeping the cells that lie inside both sizes.</summary>
+	public static bool XGrid_Reform(Elnovex.XDL.XGrid* p, int rSize, int cSize)
 	{
 		if (p == null || rSize < 0 || cSize < 0)
 			return false;
@@ -250,8 +247,8 @@ public static unsafe partial class Module1
 		return true;
 	}
 
-	/// <summary>Subset: rows r1 to r2 and columns c1 to c2, bounds included.</summary>
-	public static bool bhk(Elnovex.XDL.XGrid* src, Elnovex.XDL.XGrid* dst, int r1, int r2, int c1, int c2)
+	/// <summary>Rows r1 to r2 and columns c1 to c2, bounds included.</summary>
+	public static bool XGrid_Subset(Elnovex.XDL.XGrid* src, Elnovex.XDL.XGrid* dst, int r1, int r2, int c1, int c2)
 	{
 		if (src == null || dst == null || r1 < 0 || c1 < 0 || r2 < r1 || c2 < c1 || r2 >= src->RSize || c2 >= src->CSize)
 			return false;
@@ -280,19 +277,19 @@ public static unsafe partial class Module1
 	}
 
 	/// <summary>Flip vertically: the first row becomes the last.</summary>
-	public static bool bhj(Elnovex.XDL.XGrid* src, Elnovex.XDL.XGrid* dst)
+	public static bool XGrid_FlipVert(Elnovex.XDL.XGrid* src, Elnovex.XDL.XGrid* dst)
 	{
 		return Flip(src, dst, true);
 	}
 
 	/// <summary>Flip horizontally: the first column becomes the last.</summary>
-	public static bool bhi(Elnovex.XDL.XGrid* src, Elnovex.XDL.XGrid* dst)
+	public static bool XGrid_FlipHorz(Elnovex.XDL.XGrid* src, Elnovex.XDL.XGrid* dst)
 	{
 		return Flip(src, dst, false);
 	}
 
-	/// <summary>Fill every cell: component i takes value i, or v0 where that value is aqm.</summary>
-	public static void bck(Elnovex.XDL.XGrid* p, double v0, double v1, double v2, double v3)
+	/// <summary>Fill every cell: component i takes value i, or v0 where that value is XGrid_UnsetFillValue.</summary>
+	public static void XGrid_FillValue(Elnovex.XDL.XGrid* p, double v0, double v1, double v2, double v3)
 	{
 		double[] values = { v0, v1, v2, v3 };
 		int kind = s_componentKind[p->DataType], count = s_componentCount[p->DataType], size = s_kindSize[kind];

@@ -50,10 +50,10 @@ namespace Elnovex.XDL.MILMAP
 	{
 		public int nWinID;
 		public double fDrawingRatio;
-		public ao pixelSizeOrg, pixelSizeCur, pixelCurOrg;
+		public XVertex2d pixelSizeOrg, pixelSizeCur, pixelCurOrg;
 		public double fAzimuthAngDeg;
 		public bool bRotatable;
-		public ao geoLL, geoUR, geoLR, geoUL;
+		public XVertex2d geoLL, geoUR, geoLR, geoUL;
 		public int nScaleSrcIdx;
 		public double col_alpha, col_red, col_green, col_blue;
 		public float fBrightness, fSaturation, fContrast;

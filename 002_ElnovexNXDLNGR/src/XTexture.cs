@@ -170,8 +170,9 @@ namespace Elnovex.NXDL.NGR
 		/// Loaded means a native texture exists, not that it is in video memory; InDevice reports
 		/// that.
 		/// </summary>
-		unsafe public bool Loaded { get { return m_pTexture == null ? false : true; } }
-		unsafe public bool InDevice { get { return m_pTexture == null ? false : m_pTexture->bSent == 0 ? false : true; } }
+		unsafe public bool Loaded { get { return m_pTexture != null; } }
+		unsafe public bool InDevice { get { return m_pTexture != null && m_pTexture->bSent != 0; } }
+
 		unsafe public int DataSize { get { return m_pTexture == null ? 0 : m_pTexture->texsize; } }
 		unsafe public int Pixelformat { get { return m_pTexture == null ? 0 : m_pTexture->pixelformat; } }
 		#endregion
@@ -214,7 +215,7 @@ namespace Elnovex.NXDL.NGR
 	} // end of class XTexture
 } // end of namespace
 
-namespace d
+namespace CrtImplementationDetails
 {
 	using Elnovex;
 	using Elnovex.NXDL;

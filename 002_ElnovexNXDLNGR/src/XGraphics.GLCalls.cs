@@ -107,8 +107,9 @@ namespace Elnovex.NXDL.NGR
         {
             // Each byte channel is divided by 255 to give the 0..1 range OpenGL expects, e.g.
             // R=128 becomes about 0.502 and A=255 becomes 1.0.
-            Module1.glColor4d((double)(uint)color.R / 0xFF, (double)(uint)color.G / 0xFF,
-                 (double)(uint)color.B / 0xFF, (double)(uint)color.A / 0xFF);
+            Module1.glColor4d((double)color.R / 0xFF, (double)color.G / 0xFF,
+                 (double)color.B / 0xFF, (double)color.A / 0xFF);
+
         }
 
         public void glColor3f(float r, float g, float b)

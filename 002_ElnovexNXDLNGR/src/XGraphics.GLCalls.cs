@@ -109,7 +109,6 @@ namespace Elnovex.NXDL.NGR
             // R=128 becomes about 0.502 and A=255 becomes 1.0.
             Module1.glColor4d((double)color.R / 0xFF, (double)color.G / 0xFF,
                  (double)color.B / 0xFF, (double)color.A / 0xFF);
-
         }
 
         public void glColor3f(float r, float g, float b)

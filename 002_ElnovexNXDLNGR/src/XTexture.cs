@@ -172,7 +172,6 @@ namespace Elnovex.NXDL.NGR
 		/// </summary>
 		unsafe public bool Loaded { get { return m_pTexture != null; } }
 		unsafe public bool InDevice { get { return m_pTexture != null && m_pTexture->bSent != 0; } }
-
 		unsafe public int DataSize { get { return m_pTexture == null ? 0 : m_pTexture->texsize; } }
 		unsafe public int Pixelformat { get { return m_pTexture == null ? 0 : m_pTexture->pixelformat; } }
 		#endregion

@@ -120,7 +120,6 @@ namespace Elnovex.NXDL
         public static XAngle Abs(XAngle Ang)
         {
             return new XAngle(Math.Abs(Ang.rad));
-
         }
 
         public static XAngle operator -(double a, XAngle b)

@@ -70,7 +70,6 @@ namespace Elnovex.NXDL
 			this.m_ID = other.m_ID;
 			this.m_imgCoord.x = other.m_imgCoord.x;
 			this.m_imgCoord.y = other.m_imgCoord.y;
-
 			this.m_refCoord = new XVertex3d();
 			this.m_refCoord.x = other.m_refCoord.x;
 			this.m_refCoord.y = other.m_refCoord.y;

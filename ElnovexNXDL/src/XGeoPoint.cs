@@ -264,7 +264,6 @@ namespace Elnovex.NXDL
 			{
 				this.m_lat.rad = value;
 				this.llh(this.m_lon, this.m_lat, this.m_hgt);
-
 			}
 		}
 

@@ -12,7 +12,6 @@ namespace Elnovex.NXDL
 		/// <summary>
 		/// Allocates 64 bytes and constructs the native grid in place; bConstructed lets the finally
 		/// block free the memory only if construction throws. m_pGridTmp keeps its default null.
-
 		/// </summary>
 		public unsafe XGrid(int RSize, int CSize, eDataType dataType)
 		{
@@ -124,7 +123,6 @@ namespace Elnovex.NXDL
 		public unsafe void FillValue(double val)
 		{
 			Module1.XGrid_FillValue(this.m_pGrid, val, Module1.XGrid_UnsetFillValue, Module1.XGrid_UnsetFillValue, Module1.XGrid_UnsetFillValue);
-
 		}
 
 		/// <summary>

@@ -17,7 +17,6 @@ namespace Elnovex.NXDL
         /// <summary>
         /// A new hit flag starts with Flag 0 and Index -1. bConstructed is set on both branches, so
         /// the finally block deletes the block only if an exception leaves the try first.
-
         /// </summary>
         public unsafe XHitFlag()
         {
@@ -105,7 +104,6 @@ namespace Elnovex.NXDL
             get
             {
                 return this.m_pHitFlag->Index;
-
             }
             set
             {

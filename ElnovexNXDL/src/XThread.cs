@@ -174,7 +174,6 @@ namespace Elnovex.NXDL
 			// Reads the int at byte offset 4 of the native object: nonzero means valid, and a null
 			// pointer gives false.
 			return ptr != null && *(int*)((byte*)ptr + 4) != 0;
-
 		}
 
 		/// <summary>

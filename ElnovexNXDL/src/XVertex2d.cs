@@ -124,7 +124,6 @@ namespace Elnovex.NXDL
         {
             double length = System.Math.Sqrt((this.x * this.x) + (this.y * this.y));
             return new XVertex2d(this.x / length, this.y / length);
-
         }
 
         public double norm()

@@ -125,7 +125,6 @@ namespace Elnovex.NXDL
 			get
 			{
 				return Math.Sqrt(this.x * this.x + this.y * this.y);
-
 			}
 		}
 

@@ -164,7 +164,6 @@ namespace Elnovex.NXDL
             double length1 = System.Math.Sqrt((((v1.x * v1.x) + (v1.y * v1.y)) + (v1.z * v1.z)));
             double length2 = System.Math.Sqrt((((v2.x * v2.x) + (v2.y * v2.y)) + (v2.z * v2.z)));
             return new XAngle(System.Math.Acos(dot / (length2 * length1)));
-
         }
 
         public double Length

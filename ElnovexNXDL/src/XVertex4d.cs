@@ -130,7 +130,6 @@ namespace Elnovex.NXDL
         public double norm2()
         {
             return (((this.x * this.x) + (this.y * this.y)) + (this.z * this.z)) + (this.w * this.w);
-
         }
 
         public double Length

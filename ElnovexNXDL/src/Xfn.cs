@@ -237,7 +237,6 @@ public partial class Xfn {
         lock(m_GCMapVCLayer) {
           Int64 lPointer = (Int64)(IntPtr)pObj;
           if(!m_GCMapVCLayer.Contains(lPointer)) {
-
             Elnovex.XDL.xObject.UnlockXObject((Elnovex.XDL.XObject*)pObj);
             m_GCMapVCLayer.Add(lPointer);
           }
@@ -553,7 +552,6 @@ public partial class Xfn {
       return false;
     lock(m_GCMapGeneric) {
       return m_GCMapGeneric.ContainsKey((long)(IntPtr)pObj);
-
     }
   }
 

@@ -1,6 +1,7 @@
 // Stand-in for the native image-process layer of the map engine (XImageProcessLayer and its
-// shader switch, Module1.auk): a render layer with the visible flag at byte 9 and the 64-bit
-// layer ID at byte 168 that keeps the switch's state. It processes no image.
+// shader switch, Module1.XImageProcessLayer_EnableShaderAlgorithm): a render layer with the
+// visible flag at byte 9 and the 64-bit layer ID at byte 168 that keeps the switch's state. It
+// processes no image.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -37,7 +38,7 @@ public static unsafe partial class Module1
 	}
 
 	/// <summary>Turns the layer's shader algorithm on or off; true for a layer made here.</summary>
-	public static bool auk(Elnovex.XDL.MILMAP.XImageProcessLayer* p, bool bEnable)
+	public static bool XImageProcessLayer_EnableShaderAlgorithm(Elnovex.XDL.MILMAP.XImageProcessLayer* p, bool bEnable)
 	{
 		if (!s_imageProcessLayers.Contains((IntPtr)p))
 			return false;

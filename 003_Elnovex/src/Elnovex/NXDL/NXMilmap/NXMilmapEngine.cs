@@ -78,15 +78,14 @@ namespace Elnovex.NXDL.NXMilmap
             // The view is already in m_MapViews before the native call; a failed AddView takes it
             // off the list again, so it can be added later.
             m_MapViews.Add(view);
-            NXMilmapView m = (NXMilmapView)m_MapViews[m_MapViews.Count - 1];
 
             MILMAP.XMilmapView* pMapView;
             MILMAP.XMilmapLayerGrid* pGridLayer;
 
-            HWND__* hWnd = (HWND__*)m.GetHandle().ToPointer();
+            HWND__* hWnd = (HWND__*)view.GetHandle().ToPointer();
 
             pMapView = NativeMethods.XMilmapEngine_AddView(m_pMapEngine, hWnd);
-            m.m_pMilmapView = pMapView;
+            view.m_pMilmapView = pMapView;
 
             if (pMapView == null)
             {
@@ -94,11 +93,10 @@ namespace Elnovex.NXDL.NXMilmap
                 return false;
             }
 
-            MILMAP.XMilmapScaleSource* pScaleSource = m_pSource;
-            if (pScaleSource != null)
+            if (m_pSource != null)
             {
                 // A view added before any scale source exists gets no source here.
-                NativeMethods.XMilmapView_SetScaleSource(pMapView, pScaleSource);
+                NativeMethods.XMilmapView_SetScaleSource(pMapView, m_pSource);
             }
 
             // The grid layer is allocated as 200 raw bytes through the native allocator, and the
@@ -123,9 +121,9 @@ namespace Elnovex.NXDL.NXMilmap
                 }
             }
 
-            m.m_pGridLayer = pGridLayer;
+            view.m_pGridLayer = pGridLayer;
 
-            NativeMethods.XMilmapView_AddRenderLayer(m.m_pMilmapView, (XDL.GR.XRenderLayer*)pGridLayer);
+            NativeMethods.XMilmapView_AddRenderLayer(view.m_pMilmapView, (XDL.GR.XRenderLayer*)pGridLayer);
             return true;
         }
         [return: MarshalAs(UnmanagedType.U1)]
@@ -151,21 +149,19 @@ namespace Elnovex.NXDL.NXMilmap
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool IsScaleUsable(int nScaleIndex)
         {
-            MILMAP.XMilmapScaleSource* pSS = m_pSource;
-            if (pSS == null)
+            if (m_pSource == null)
                 return false;
 
             // Without a scale source every index counts as unusable rather than being passed on to
             // native code.
-            return NativeMethods.XMilmapScaleSource_IsScaleUsable(pSS, nScaleIndex);
+            return NativeMethods.XMilmapScaleSource_IsScaleUsable(m_pSource, nScaleIndex);
         }
         public unsafe int GetNumofScale()
         {
-            MILMAP.XMilmapScaleSource* pSS = m_pSource;
-            if (pSS == null)
+            if (m_pSource == null)
                 return 0;
 
-            return NativeMethods.XMilmapScaleSource_GetNumOfScales(pSS);
+            return NativeMethods.XMilmapScaleSource_GetNumOfScales(m_pSource);
         }
 
         private void ReleaseOnDispose()

@@ -47,7 +47,7 @@ namespace Elnovex.NXDL.NXMilmap
 		unsafe public override Int64 GetLayerID()
 		{
 			// Returns -1 until Initialize has set m_pLayer2.
-			NXMilmapLayerBridge* pMilmap = (NXMilmapLayerBridge *)m_pLayer2;
+			NXMilmapLayerBridge* pMilmap = m_pLayer2;
 		
 			if ( pMilmap != null )
 				return pMilmap->m_nLayerID;
@@ -117,13 +117,13 @@ namespace Elnovex.NXDL.NXMilmap
 				if (m_pLayer2 == null)
 					return false;
 				else 
-					return ((NXMilmapLayerBridge *) m_pLayer2)->m_bVisibleFlag; 
+					return m_pLayer2->m_bVisibleFlag; 
 			}
 			set
 			{
 				if (m_pLayer2 != null )
 				{
-					((NXMilmapLayerBridge *) m_pLayer2)->m_bVisibleFlag = value;
+					m_pLayer2->m_bVisibleFlag = value;
 				}
 			}
 		}
@@ -191,16 +191,11 @@ namespace Elnovex.NXDL.NXMilmap
 		{
 			NXMilmapDrawArgs pRenderArgs; 
 			{
-				IntPtr hWndPtr;
-				Message m;
-				m = new Message();
-				hWndPtr = new IntPtr( hWnd);
-				m.HWnd = (IntPtr) hWndPtr;
+				Message m = new Message();
+				m.HWnd = new IntPtr( hWnd);
 				m.Msg = (int) msg;
-				IntPtr lPtr = new IntPtr(lParam);
-				m.LParam = (IntPtr) lPtr;
-				IntPtr wPtr = new IntPtr(wParam);
-				m.WParam = (IntPtr) wPtr;
+				m.LParam = new IntPtr(lParam);
+				m.WParam = new IntPtr(wParam);
 		
 				 // The arguments carry no view area, and time, cx and cy are not passed on to the
 				 // Message.

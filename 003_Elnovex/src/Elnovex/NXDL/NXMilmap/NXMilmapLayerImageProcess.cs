@@ -21,19 +21,19 @@ public class NXMilmapLayerImageProcess : NXRenderLayer
 
     public unsafe NXMilmapLayerImageProcess()
     {
-        // The flag stays false if an assignment throws, so the finally block disposes the base and
-        // no half-built object is left holding resources.
-        bool flag = false;
+        // bConstructed stays false if an assignment throws, so the finally block disposes the base
+        // and no half-built object is left holding resources.
+        bool bConstructed = false;
         try
         {
-            this.m_pLayer = new IntPtr(0);
+            this.m_pLayer = IntPtr.Zero;
             this.m_pLayer2 = null;
             this.m_XDMCompManager = null;
-            flag = true;
+            bConstructed = true;
         }
         finally
         {
-            if (!flag)
+            if (!bConstructed)
             {
                 base.Dispose(true);
             }
@@ -85,13 +85,9 @@ public class NXMilmapLayerImageProcess : NXRenderLayer
         XImageProcessLayer* layerPtr = this.m_pLayer2;
         if (layerPtr == null)
         {
-            long num;
-            num = -1L;
-            return num;
+            return -1L;
         }
-        long num2;
-        num2 = *(long*)((byte*) layerPtr + 168);
-        return num2;
+        return *(long*)((byte*) layerPtr + 168);
     }
 
     /// <summary>
@@ -101,17 +97,14 @@ public class NXMilmapLayerImageProcess : NXRenderLayer
     [return: MarshalAs(UnmanagedType.U1)]
     public unsafe bool AddXDMComposite(ref XDMComposite pComposite)
     {
-        bool flag;
         if (this.m_pLayer2 == null)
         {
-            flag = false;
-            return flag;
+            return false;
         }
         // The composite manager is not checked for null here, so a non-null layer with no manager
         // makes this call throw.
         this.m_XDMCompManager.AddXDMComposite(ref pComposite);
-        flag = true;
-        return flag;
+        return true;
     }
 
     /// <summary>
@@ -132,8 +125,7 @@ public class NXMilmapLayerImageProcess : NXRenderLayer
         }
         // The return value comes straight from the native call; false can mean either no layer or
         // that the native call refused.
-        bool flag = Module1.auk(layerPtr, bEnable);
-        return flag;
+        return Module1.XImageProcessLayer_EnableShaderAlgorithm(layerPtr, bEnable);
     }
 
     public override unsafe bool LayerVisible
@@ -144,15 +136,11 @@ public class NXMilmapLayerImageProcess : NXRenderLayer
             XImageProcessLayer* layerPtr = this.m_pLayer2;
             if (layerPtr == null)
             {
-                bool flag2;
-                flag2 = false;
-                return flag2;
+                return false;
             }
-            bool flag;
             // Visibility is the byte at offset 9 of the native layer; any nonzero value counts as
             // visible, and with no layer the getter reports hidden.
-            flag = *((byte*) layerPtr + 9) != 0;
-            return flag;
+            return *((byte*) layerPtr + 9) != 0;
         }
         [param: MarshalAs(UnmanagedType.U1)]
         set

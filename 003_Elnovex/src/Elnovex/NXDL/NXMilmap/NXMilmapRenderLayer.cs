@@ -19,15 +19,15 @@ namespace Elnovex.NXDL.NXMilmap
 
         public XMilmapGraphics(NXMilmapDrawArgs args)
         {
-            bool _D = false;
+            bool bConstructed = false;
             try
             {
                 m_DrawArgs = args;
-                _D = true;
+                bConstructed = true;
             }
             finally
             {
-                if (!_D)
+                if (!bConstructed)
                 {
                     base.Dispose(true);
                 }
@@ -89,11 +89,10 @@ namespace Elnovex.NXDL.NXMilmap
         /// </summary>
         public unsafe NXMilmapDrawArgs(int ViewAreaID)
         {
-            bool _D = false;
+            bool bConstructed = false;
             try
             {
-                IntPtr intPtr = new IntPtr(0);
-                m_pNative = intPtr;
+                m_pNative = IntPtr.Zero;
                 this.Graphics = null;
 
                 // Requires NXMilmapView.m_MapEngine to be set; a null engine makes this
@@ -109,15 +108,14 @@ namespace Elnovex.NXDL.NXMilmap
                     // wins and a new graphics object is made per match.
                     if (pMila->nWinID == ViewAreaID)
                     {
-                        IntPtr pntr = new IntPtr(pMila);
-                        SetPtr(pntr);
+                        SetPtr(new IntPtr(pMila));
                     }
                 }
-                _D = true;
+                bConstructed = true;
             }
             finally
             {
-                if (!_D)
+                if (!bConstructed)
                 {
                     base.Dispose(true);
                 }
@@ -125,17 +123,16 @@ namespace Elnovex.NXDL.NXMilmap
         }
         public NXMilmapDrawArgs()
         {
-            bool _D = false;
+            bool bConstructed = false;
             try
             {
-                IntPtr intPtr = new IntPtr(0);
-                m_pNative = intPtr;
+                m_pNative = IntPtr.Zero;
                 this.Graphics = null;
-                _D = true;
+                bConstructed = true;
             }
             finally
             {
-                if (!_D)
+                if (!bConstructed)
                 {
                     base.Dispose(true);
                 }
@@ -187,8 +184,7 @@ namespace Elnovex.NXDL.NXMilmap
                 if (pMila == null)
                     return new XDef.XVertex2d(0, 0);
 
-                XDef.XVertex2d ret = new XDef.XVertex2d(pMila->pixelSizeOrg.x, pMila->pixelSizeOrg.y);
-                return ret;
+                return new XDef.XVertex2d(pMila->pixelSizeOrg.x, pMila->pixelSizeOrg.y);
             }
         }
         public unsafe XDef.XVertex2d PixelSizeCur
@@ -199,8 +195,7 @@ namespace Elnovex.NXDL.NXMilmap
                 if (pMila == null)
                     return new XDef.XVertex2d(0, 0);
 
-                XDef.XVertex2d ret = new XDef.XVertex2d(pMila->pixelSizeCur.x, pMila->pixelSizeCur.y);
-                return ret;
+                return new XDef.XVertex2d(pMila->pixelSizeCur.x, pMila->pixelSizeCur.y);
             }
         }
         public unsafe XDef.XVertex2d CenterPos
@@ -213,8 +208,7 @@ namespace Elnovex.NXDL.NXMilmap
 
                 // Reads pixelCurOrg from the native struct even though the property is named
                 // CenterPos.
-                XDef.XVertex2d ret = new XDef.XVertex2d(pMila->pixelCurOrg.x, pMila->pixelCurOrg.y);
-                return ret;
+                return new XDef.XVertex2d(pMila->pixelCurOrg.x, pMila->pixelCurOrg.y);
             }
         }
         public unsafe XDef.XAngle AzimuthAng
@@ -226,10 +220,7 @@ namespace Elnovex.NXDL.NXMilmap
                 if (pMila == null)
                     return null;
 
-                Double val = pMila->fAzimuthAngDeg;
-                XDef.XAngle ret = XDef.XAngle.FromDegree(val);
-
-                return ret;
+                return XDef.XAngle.FromDegree(pMila->fAzimuthAngDeg);
             }
         }
         public unsafe bool Rotatable
@@ -241,8 +232,7 @@ namespace Elnovex.NXDL.NXMilmap
                 if (pMila == null)
                     return false;
 
-                bool bRet = pMila->bRotatable;
-                return bRet;
+                return pMila->bRotatable;
             }
             [param: MarshalAs(UnmanagedType.U1)]
             set
@@ -266,8 +256,7 @@ namespace Elnovex.NXDL.NXMilmap
                 if (pMila == null)
                     return null;
 
-                XDef.XVertex2d ret = new XDef.XVertex2d(pMila->geoLL.x, pMila->geoLL.y);
-                return ret;
+                return new XDef.XVertex2d(pMila->geoLL.x, pMila->geoLL.y);
             }
         }
         public unsafe XDef.XVertex2d URGeo
@@ -278,8 +267,7 @@ namespace Elnovex.NXDL.NXMilmap
                 if (pMila == null)
                     return null;
 
-                XDef.XVertex2d ret = new XDef.XVertex2d(pMila->geoUR.x, pMila->geoUR.y);
-                return ret;
+                return new XDef.XVertex2d(pMila->geoUR.x, pMila->geoUR.y);
             }
         }
         public unsafe XDef.XVertex2d LRGeo
@@ -290,8 +278,7 @@ namespace Elnovex.NXDL.NXMilmap
                 if (pMila == null)
                     return null;
 
-                XDef.XVertex2d ret = new XDef.XVertex2d(pMila->geoLR.x, pMila->geoLR.y);
-                return ret;
+                return new XDef.XVertex2d(pMila->geoLR.x, pMila->geoLR.y);
             }
         }
         public unsafe XDef.XVertex2d ULGeo
@@ -302,8 +289,7 @@ namespace Elnovex.NXDL.NXMilmap
                 if (pMila == null)
                     return null;
 
-                XDef.XVertex2d ret = new XDef.XVertex2d(pMila->geoUL.x, pMila->geoUL.y);
-                return ret;
+                return new XDef.XVertex2d(pMila->geoUL.x, pMila->geoUL.y);
             }
         }
         public unsafe int ScaleIndex
@@ -316,8 +302,7 @@ namespace Elnovex.NXDL.NXMilmap
 
                 // Returns -1 when detached, the same value as "no scale selected" in the native
                 // index convention.
-                int nRet = pMila->nScaleSrcIdx;
-                return nRet;
+                return pMila->nScaleSrcIdx;
             }
         }
         public unsafe System.Drawing.Color BackColor
@@ -335,8 +320,7 @@ namespace Elnovex.NXDL.NXMilmap
                 int r = (int)(pMila->col_red * 255.0);
                 int g = (int)(pMila->col_green * 255.0);
                 int b = (int)(pMila->col_blue * 255.0);
-                System.Drawing.Color argbClr = System.Drawing.Color.FromArgb(a, r, g, b);
-                return argbClr;
+                return System.Drawing.Color.FromArgb(a, r, g, b);
             }
         }
         public unsafe float Brightness
@@ -406,8 +390,7 @@ namespace Elnovex.NXDL.NXMilmap
         {
             // The native draw args are owned by the engine, so disposal only clears the pointer
             // and never frees it.
-            IntPtr intPtr = new IntPtr(0);
-            m_pNative = intPtr;
+            m_pNative = IntPtr.Zero;
             this.Graphics = null;
         }
         [HandleProcessCorruptedStateExceptions]

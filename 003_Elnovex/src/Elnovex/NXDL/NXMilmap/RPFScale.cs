@@ -88,19 +88,19 @@ namespace Elnovex.NXDL.NXMilmap
         public int nLevel;
         public PBIScale()
         {
-            bool flag = false;
+            bool bConstructed = false;
             try
             {
                 this.strName = "PBI";
                 // A level of -1 is written out as Level="-1" unless the caller sets nLevel first.
                 this.nLevel = -1;
-                flag = true;
+                bConstructed = true;
             }
             finally
             {
-                if (!flag)
+                if (!bConstructed)
                 {
-                    // The flag is only false if an assignment above threw, in which case the base
+                    // bConstructed is only false if an assignment above threw, in which case the base
                     // part is released before the exception leaves the constructor.
                     base.Dispose(true);
                 }

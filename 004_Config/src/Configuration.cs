@@ -103,16 +103,11 @@ namespace Config
                 m_pbpColor = xData.PBPTextColor;
                 // Alpha is forced to 255 so the swatch is always opaque whatever alpha the stored
                 // colour carries.
-                System.Drawing.Color PBPRenderTextFontColor = System.Drawing.Color.FromArgb(255, m_pbpColor.R,  m_pbpColor.G, m_pbpColor.B);
-
-                System.Windows.Forms.ColorDialog PBP_FontColor = new System.Windows.Forms.ColorDialog();
-                PBP_FontColor.Color = PBPRenderTextFontColor;
-                
-                System.Windows.Media.SolidColorBrush TravelPenColor = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(255,PBP_FontColor.Color.R,PBP_FontColor.Color.G,PBP_FontColor.Color.B));
+                System.Windows.Media.SolidColorBrush PBPTextBrush = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(255, m_pbpColor.R, m_pbpColor.G, m_pbpColor.B));
                 // Blank text keeps the colour cell visible; the colour itself shows as the cell
                 // background drawn from Color4.
                 gp.Color = "    ";
-                gp.Color4 = TravelPenColor;
+                gp.Color4 = PBPTextBrush;
                 GROUPITEM_bitList.Add(gp);
             }
 

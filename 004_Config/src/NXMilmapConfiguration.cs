@@ -38,33 +38,33 @@ namespace Config
             for (int ii = 0; ii < base.Count; ii++)
             {
                 //-----[Extend Attribute] 
-                RPFScale m_xRPF = base.Get(ii);
+                RPFScale xRPF = base.Get(ii);
                 //------------------------
 
-                if (m_xRPF.GetTypeName() == "PBIScale")
+                if (xRPF.GetTypeName() == "PBIScale")
                 {
-                    for (int k = 0; k < m_xRPF.arrDataSrc.Count; k++)
+                    for (int k = 0; k < xRPF.arrDataSrc.Count; k++)
                     {
-                        PBI_Item m_NewPBI = new PBI_Item();
-                        m_NewPBI.Type = m_xRPF.GetTypeName();
-                        m_NewPBI.Name = m_xRPF.strName;
-                        m_NewPBI.Level = 0;
+                        PBI_Item newPBI = new PBI_Item();
+                        newPBI.Type = xRPF.GetTypeName();
+                        newPBI.Name = xRPF.strName;
+                        newPBI.Level = 0;
                         // Each PBIScale entry adds one item per data source, but every item takes
                         // the first source; the display shows only the first item anyway.
-                        m_NewPBI.DataSource = m_xRPF.arrDataSrc[0].ToString();
-                        PBI_bitList.Add(m_NewPBI);
+                        newPBI.DataSource = xRPF.arrDataSrc[0].ToString();
+                        PBI_bitList.Add(newPBI);
                     }
                 }
                 else
                 {
                     // Other scale types add one item per data source, each with its own source.
-                    for (int j = 0; j < m_xRPF.arrDataSrc.Count; j++)
+                    for (int j = 0; j < xRPF.arrDataSrc.Count; j++)
                     {
-                        RPF_Item m_NewRPF = new RPF_Item();
-                        m_NewRPF.Type = m_xRPF.GetTypeName();
-                        m_NewRPF.Name = m_xRPF.strName;
-                        m_NewRPF.DataSource = m_xRPF.arrDataSrc[j].ToString();
-                        RPF_bitList.Add(m_NewRPF);
+                        RPF_Item newRPF = new RPF_Item();
+                        newRPF.Type = xRPF.GetTypeName();
+                        newRPF.Name = xRPF.strName;
+                        newRPF.DataSource = xRPF.arrDataSrc[j].ToString();
+                        RPF_bitList.Add(newRPF);
                     }
                 }
             }          

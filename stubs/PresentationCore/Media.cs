@@ -1,5 +1,5 @@
 // Stand-in for WPF's System.Windows.Media.SolidColorBrush and Color (PresentationCore), which Mono
-// does not have: just the members that 004_Config calls.
+// does not have: just the members that Config calls.
 namespace System.Windows.Media
 {
     public struct Color

@@ -262,12 +262,12 @@ namespace Elnovex.NXDL
 		/// between the check and the call.
 		/// </summary>
 		[SpecialName]
-		protected void raise_OnPercent(XThread value0, int value1)
+		protected void raise_OnPercent(XThread sender, int nPercent)
 		{
 			XThreadMessagePercent onMsgPercent = this.m_onMsgPercent;
 			if (onMsgPercent != null)
 			{
-				onMsgPercent(value0, value1);
+				onMsgPercent(sender, nPercent);
 			}
 		}
 
@@ -286,12 +286,12 @@ namespace Elnovex.NXDL
 		}
 
 		[SpecialName]
-		protected void raise_OnSuccess(XThread value0)
+		protected void raise_OnSuccess(XThread sender)
 		{
 			XThreadMessageSuccess onMsgSuccess = this.m_onMsgSuccess;
 			if (onMsgSuccess != null)
 			{
-				onMsgSuccess(value0);
+				onMsgSuccess(sender);
 			}
 		}
 
@@ -310,12 +310,12 @@ namespace Elnovex.NXDL
 		}
 
 		[SpecialName]
-		protected void raise_OnFail(XThread value0)
+		protected void raise_OnFail(XThread sender)
 		{
 			XThreadMessageFail onMsgFail = this.m_onMsgFail;
 			if (onMsgFail != null)
 			{
-				onMsgFail(value0);
+				onMsgFail(sender);
 			}
 		}
 
@@ -338,10 +338,10 @@ namespace Elnovex.NXDL
 		/// </summary>
 		[SpecialName]
 		[return: MarshalAs(UnmanagedType.U1)]
-		protected bool raise_OnProcess(XThread value0)
+		protected bool raise_OnProcess(XThread sender)
 		{
 			XThreadProcess onProcess = this.m_onProcess;
-			return onProcess != null && onProcess(value0);
+			return onProcess != null && onProcess(sender);
 		}
 
 		/// <summary>

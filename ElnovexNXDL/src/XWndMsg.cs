@@ -361,9 +361,7 @@ namespace Elnovex.NXDL
         /// </summary>
         public static int GetHighValue(IntPtr value)
         {
-            // The shift count is XWM_CLOSE, whose value 0x0010 is 16. This helper only splits at
-            // bit 16 while that constant stays 0x0010.
-            return (UInt16)(value.ToInt64() >> XWM_CLOSE);
+            return (UInt16)(value.ToInt64() >> 16);
         }
 
     } // nXDL::XWndMsg{}

@@ -99,10 +99,10 @@ namespace Elnovex.NXDL.NXMilmap
 		/// <summary>
 		/// With no subscribers this returns false, and the callers ignore that result.
 		/// </summary>
-		protected bool raise_OnRender(Object Param0, NXMilmapDrawArgs Param1)
+		protected bool raise_OnRender(Object sender, NXMilmapDrawArgs e)
 		{
 			if (OnRender != null)
-				return OnRender(Param0, Param1);
+				return OnRender(sender, e);
 			else
 				return false;
 		}
@@ -131,10 +131,10 @@ namespace Elnovex.NXDL.NXMilmap
 		#region OnOrthoRender 事件
 		public event NXMilmapLayerRenderEvent OnOrthoRender;
 
-		protected bool raise_OnOrthoRender(Object Param0, NXMilmapDrawArgs Param1)
+		protected bool raise_OnOrthoRender(Object sender, NXMilmapDrawArgs e)
 		{
 			if (OnOrthoRender != null)
-				return OnOrthoRender(Param0, Param1);
+				return OnOrthoRender(sender, e);
 			else
 				return false;
 		}
@@ -143,10 +143,10 @@ namespace Elnovex.NXDL.NXMilmap
 		#region OnWndProc 事件
 		public event NXMilmapLayerWndProcEvent OnWndProc;
 
-		protected bool raise_OnWndProc(Object Param0, NXMilmapDrawArgs Param1, ref Message m)
+		protected bool raise_OnWndProc(Object sender, NXMilmapDrawArgs e, ref Message m)
 		{
 			if (OnWndProc != null)
-				return OnWndProc(Param0, Param1,ref m);
+				return OnWndProc(sender, e,ref m);
 			else
 				return false;
 		}
@@ -155,10 +155,10 @@ namespace Elnovex.NXDL.NXMilmap
 		#region OnClear 事件
 		public event NXMilmapLayerClearEvent OnClear;
 
-		protected bool raise_OnClear(NXMilmapLayer Param0)
+		protected bool raise_OnClear(NXMilmapLayer layer)
 		{
 			if (OnClear != null)
-				return OnClear(Param0);
+				return OnClear(layer);
 			else
 				return false;
 		}

@@ -28,9 +28,8 @@ namespace Elnovex.NXDL.NXMilmap
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual bool PreFilterMessage(ref Message m)
         {
-            // 522, 256 and 257 are WM_MOUSEWHEEL, WM_KEYDOWN and WM_KEYUP; every other message
-            // passes through untouched.
-            if (m.Msg != 522 && m.Msg != 256 && m.Msg != 257)
+            // Every message but the wheel and key ones passes through untouched.
+            if (m.Msg != XWndMsg.XWM_MOUSEWHEEL && m.Msg != XWndMsg.XWM_KEYDOWN && m.Msg != XWndMsg.XWM_KEYUP)
                 return false;
 
             if (NXMilmapView.m_MapEngine != null)
